@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Gameplay.Adventure
+{
+    [System.Serializable]
+    public class EventInformation
+    {
+    }
+}

@@ -1,0 +1,10 @@
+public class MaledictionHideLifebar : EventSpecialEffect
+{
+	public MaledictionHideLifebar()
+	{ }
+
+	public override bool IsBenediction()
+	{
+		return false;
+	}
+}

@@ -1,0 +1,11 @@
+public class MaledictionRandomDamage : EventSpecialEffect
+{
+
+	public MaledictionRandomDamage()
+	{ }
+
+	public override bool IsBenediction()
+	{
+		return false;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Sheep have no class-specific behaviour.
+/// </summary>
+internal class SheepBehavior : BaseClassBehavior {
+}
