@@ -92,7 +92,7 @@ public class AIPhoenix : BaseAI {
     /// </summary>
     IEnumerator RebirthBehavior(List<AISequenceActions> listActions) {
         foreach (AISequenceActions action in listActions) {
-            if (action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_1 || action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2) {
+            if (action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1 || action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2) {
                 m_actionsPhase1.Add(action);
             } else if (action.SequenceType == AISequenceActions.AISequenceType.Start1) {
                 m_actionsStartPhase1 = action;

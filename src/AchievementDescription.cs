@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEntityBehaviour;
 
 /// <summary>
 /// Pairs an achievement type with its display text. GetAchievement matches on the type.

@@ -1,5 +1,5 @@
-using com.pelnerix.dts.GlobalSave;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave;
+using static com.pelnerix.dts.GlobalSave.Types;
 using System.Collections;
 using TMPro;
 using UnityEngine;

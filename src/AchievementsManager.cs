@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave.Types;
 using UnityEngine;
 
 /// <summary>
@@ -66,7 +66,7 @@ public class AchievementsManager : MonoBehaviour
         {
             // Closed (rewarded) achievements are untouched. Single-run counts restart at 0, while
             // multi-run counts are kept and copied to TempAchievementCount.
-            if (achievementState.CompletionState != (int) AchievementCompletion.Close)
+            if (achievementState.CompletionState != (int) AchievementCompletion.Done)
             {
                 if (IsMultipleRunAchievement(AdventureManager.Instance.CurrentAdventure[i].Type) == false)
                     achievementState.AchievementCount = 0;
@@ -87,7 +87,7 @@ public class AchievementsManager : MonoBehaviour
     {
         AdventureState adventureState = GetAdventureState(AdventureManager.Instance.CurrentAdventure.LevelIndex);
         // Close is final: Validate, Fail and the value checks all return early on it.
-        adventureState.Achievements[index].CompletionState = (int) AchievementCompletion.Close;
+        adventureState.Achievements[index].CompletionState = (int) AchievementCompletion.Done;
 
         // A crown is given only outside daily challenges.
         if (!AdventureManager.Instance.CurrentAdventure.DailyChallenge) PlayerGameplay.Instance.AddCrowns(1);
@@ -143,10 +143,10 @@ public class AchievementsManager : MonoBehaviour
             {
                 // A failed or closed achievement stays as it is, so a run that failed once cannot
                 // validate it again.
-                if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Close) return;
+                if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Done) return;
                 if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Fail) return;
 
-                adventureState.Achievements[i].CompletionState = (int) AchievementCompletion.Validate;
+                adventureState.Achievements[i].CompletionState = (int) AchievementCompletion.JustDone;
 
                 break;
             }
@@ -167,7 +167,7 @@ public class AchievementsManager : MonoBehaviour
             if (item.Type == type)
             {
                 // Fail overrides Validate but never Close.
-                if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Close) return;
+                if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Done) return;
 
                 adventureState.Achievements[i].CompletionState = (int) AchievementCompletion.Fail;
 
@@ -277,7 +277,7 @@ public class AchievementsManager : MonoBehaviour
         {
             if (item.Type == type)
             {
-                if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Close) return;
+                if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Done) return;
 
                 bool               lessThanValue = item.LessThanValue;
 
@@ -296,7 +296,7 @@ public class AchievementsManager : MonoBehaviour
 
                 if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Fail) return;
 
-                adventureState.Achievements[i].CompletionState = (int) AchievementCompletion.Validate;
+                adventureState.Achievements[i].CompletionState = (int) AchievementCompletion.JustDone;
 
                 return;
             }

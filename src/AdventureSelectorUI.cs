@@ -1,6 +1,6 @@
 using System;
-using com.pelnerix.dts.GlobalSave;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave;
+using static com.pelnerix.dts.GlobalSave.Types;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -152,7 +152,7 @@ public class BaseAI
             CreateBarrier(8);
             CreateBarrier(1);
         }
-        else if (type == SpecialGameplayType.Barrier_10_5_6)
+        else if (type == SpecialGameplayType.Barrier_2_3_9)
         {
             CreateBarrier(2);
             CreateBarrier(3);
@@ -197,6 +197,13 @@ public class BaseAI
 
     protected void InitializeLavaBoard()
     {
+        foreach (var b in MainGameplay.Instance.Board.Cases)
+        {
+            if (b.CurrentEffectOnTile as LavaCaseEffect != null) continue;
+            var effect = ResourcesManager.Instance.Instantiate<LavaCaseEffect>(ResourcesCollection.Fight, ResourcesFight.LavaCaseEffect);
+            b.SetCaseEffect(effect);
+            AddGameplayGameObject(effect.gameObject);
+        }
     }
 
     protected void InitializeLavaBoardGroup()
@@ -254,7 +261,7 @@ public class BaseAI
     {
         foreach (var action in listActions)
         {
-            if (action.SequenceType == AISequenceActions.AISequenceType.Phase1 || action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
+            if (action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1 || action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
             {
                 m_actionsPhase1.Add(action);
             }
@@ -311,7 +318,7 @@ public class BaseAI
     {
         foreach (var action in listActions)
         {
-            if (action.SequenceType == AISequenceActions.AISequenceType.Phase1 || action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
+            if (action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1 || action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
             {
                 m_actionsPhase1.Add(action);
             }

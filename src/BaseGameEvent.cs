@@ -54,7 +54,7 @@ public class BaseGameEvent
     /// <summary>
     /// Display a message event from json data
     /// </summary>
-    protected CanvasEvent DisplayEvent(SimpleGameEventInformation gameEvent, SimpleGameEvent simpleGameEvent)
+    protected CanvasEvent DisplayEvent(SimpleGameEventInformation gameEvent, SimpleGameEvent simpleGameEvent = null)
     {
         GameObject go = ResourcesManager.Instance.Instantiate(ResourcesCollection.UI, ResourcesUI.CanvasEvent);
         CanvasEvent canvasEvent = go.GetComponentInChildren<CanvasEvent>();

@@ -23,6 +23,9 @@ public class CanvasEvent : MonoBehaviour
         Waiting = 0,
         Closed,
     }
+    public static class EventState { public const MessageState NONE = MessageState.Waiting; }
+    public static class StateClick { public const MessageState None = MessageState.Waiting; }
+    public static class ButtonClicked { public const MessageState None = MessageState.Waiting; }
 
     public GameObject CanvasParent = null; // The canvas parent to get rid of when clicking on a choice
     public CanvasGroup Context = null; // To show/hide the panel
@@ -110,7 +113,7 @@ public class CanvasEvent : MonoBehaviour
             bool classSpecialization = choice.Condition == GameEventChoiceCondition.ClassCondition &&
                                        GameplayTools.HasClass(choice.ClassCondition);
 
-            if (choice.Condition == GameEventChoiceCondition.NoCondtion || classSpecialization)
+            if (choice.Condition == GameEventChoiceCondition.None || classSpecialization)
             {
                 Buttons[consequenceIndex].gameObject.SetActive(true);
 

@@ -69,6 +69,7 @@ public class CanvasGameOver : MonoBehaviour {
         m_victory = victory;
         PlayerGameplay.Instance.ShowIntro = false;
         TutorialManager.GameOver = true;
+        if (PlayerGameplay.Instance.TutorialStep == 3) PlayerGameplay.Instance.SetTutorialStep(4);
         TutorialManager.HideTutoMessage();
         // The saved run is deleted as soon as the game-over screen opens, whatever the player
         // clicks later.

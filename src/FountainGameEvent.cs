@@ -69,7 +69,7 @@ internal class FountainGameEvent : BaseGameEvent
 			if (GameplayTools.GetHeroCount(hClass) >= MainGameplay.Instance.Datas.HeroPerClassMax)
 				continue;
 			//Not class unknown
-			if (hClass == HeroClass.ClassUnknown)
+			if (hClass == HeroClass.Random)
 				continue;
 			possibleClasses.Add(hClass);
 		}

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using Anima2D;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave.Types;
 
 /// <summary>
 /// Turns touches on screen 0 into group selection, swipes and group actions. Nothing is handled

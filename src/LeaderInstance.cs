@@ -1,5 +1,5 @@
 using System;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave.Types;
 using UnityEngine;
 
 

@@ -202,7 +202,7 @@ public class MainMenuScene : MonoBehaviour
 	/// With isChoice false only actionYes is passed on, as the single OK action; actionNo is
 	/// ignored.
 	/// </summary>
-	public static CanvasConfirmation ShowConfirmationPanel(string description, bool isChoice, UnityAction actionYes = null, UnityAction actionNo = null)
+	public static CanvasConfirmation ShowConfirmationPanel(string description, bool isChoice = false, UnityAction actionYes = null, UnityAction actionNo = null)
 	{
 		CanvasConfirmation panel = ResourcesManager.Instance.Instantiate<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
 		if (isChoice) panel.Initialize(description, actionYes, actionNo);

@@ -32,4 +32,6 @@ public enum ResourcesUI
 	HighlightMedium,
 	HighlightSmall,
 	HighlightWide,
+	TutoShopHighlight,
+	TutoButtonHighlight,
 }

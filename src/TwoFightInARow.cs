@@ -59,7 +59,7 @@ internal class TwoFightInARow : BaseFightGameEvent
         }
 
         // Only the first consequence of the chosen option is checked for abandoning.
-        if (message.Choice.Consequences[0].ConsequenceType == EventConsequenceType.AbandonFight)
+        if (message.Choice.Consequences[0].ConsequenceType == GameEventConsequenceType.Continue)
         {
             HideLifeBars();
             CleanFight();

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave.Types;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -90,7 +90,7 @@ public class VersionUpdate
 
         // Thresholds use the dotless form from ConvertVersionToInt. For example "0.2.0" gives 20
         // and "1.0.4" gives 104.
-        if (m_oldVersion < 20)
+        if (m_oldVersion < 20 && PlayerGameplay.Instance.LeadersUnlocked.Count > 0)
         {
             if (PlayerGameplay.Instance.LeadersUnlocked.Count > 0)
             {
@@ -114,7 +114,7 @@ public class VersionUpdate
         m_next = false;
 
 
-        if (m_oldVersion < 26)
+        if (m_oldVersion < 26 && PlayerGameplay.Instance.LeadersUnlocked.Count > 0)
         {
             if (PlayerGameplay.Instance.LeadersUnlocked.Count > 0)
             {

@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// A shell (or a falling icicle) dropping onto one case at Speed units per second. On landing it
+/// hurts the group standing there, unless a shield on the case takes the hit.
+/// </summary>
+public class BulletAreaCase : BulletBase
+{
+    public bool isConeBullet;
+
+    BoardCase m_destination;
+
+    public void SetDestination(BoardCase boardCase)
+    {
+        m_destination = boardCase;
+    }
+
+    protected override void Update()
+    {
+        if (m_destroyed || m_destination == null)
+            return;
+
+        Vector3 target = m_destination.transform.position;
+        Vector3 toTarget = target - transform.position;
+        float step = Speed * Time.deltaTime;
+        if (toTarget.magnitude > step)
+        {
+            transform.position += toTarget.normalized * step;
+            return;
+        }
+
+        transform.position = target;
+        Land();
+    }
+
+    void Land()
+    {
+        HeroGroupView group = m_destination.CurrentGroup;
+        if (group != null && !group.CanAvoidAttack && m_destination.CanDamage(Damage))
+            group.AreaDamage(Damage);
+
+        if (isConeBullet)
+        {
+            SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_mob_gen_Enemy_iceBreak_01");
+            BaseGameEvent.ShakeCameraLittle(0.1f);
+        }
+        else
+        {
+            SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_gen_Enemy_bomb_explode_01");
+            GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosion);
+            if (explosion != null)
+            {
+                explosion.transform.position = m_destination.transform.position;
+                Destroy(explosion, 1f);
+            }
+            BaseGameEvent.ShakeCameraLittle(0.2f);
+        }
+
+        DestroyBullet();
+    }
+}

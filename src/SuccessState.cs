@@ -1,0 +1,7 @@
+/// <summary>
+/// Completion states as the save stores them in AchievementState.CompletionState.
+/// </summary>
+public static class SuccessState
+{
+    public const int Locked = (int)AchievementCompletion.None;
+}
