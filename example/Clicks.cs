@@ -1,6 +1,7 @@
 // The player's clicks, one a line: "call Type.Method [args]" calls that method on the live component
 // of that type as a button wired to it would ("Type#N" picks the N-th live one; a static method needs
-// none); "wait SECONDS" runs the frames of that time.
+// none; "Type.Field.Method" follows fields first, as "CanvasConfirmation.YesButton.onClick.Invoke");
+// "wait SECONDS" runs the frames of that time.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -29,11 +30,14 @@ namespace Example
             }
         }
 
+        /// <summary>
+        /// The target is a type (of the game or the engine), then the fields or properties to follow
+        /// from its live component, then the method: "CanvasConfirmation.YesButton.onClick.Invoke".
+        /// </summary>
         public static object Call(string target, string[] args)
         {
-            int dot = target.LastIndexOf('.');
-            string typeName = target.Substring(0, dot);
-            string methodName = target.Substring(dot + 1);
+            string[] parts = target.Split('.');
+            string typeName = parts[0];
             int index = 0;
             int hash = typeName.IndexOf('#');
             if (hash >= 0)
@@ -42,24 +46,40 @@ namespace Example
                 typeName = typeName.Substring(0, hash);
             }
 
-            Type type = typeof(StartScene).Assembly.GetTypes().First(t => t.Name == typeName || t.FullName == typeName);
-            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance)
-                .First(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+            Type type = new[] { typeof(StartScene).Assembly, typeof(Engine).Assembly }
+                .SelectMany(a => a.GetTypes())
+                .First(t => t.Name == typeName);
+            object owner = null;
+            for (int i = 1; i < parts.Length - 1; i++)
+            {
+                owner ??= Live(type, index, typeName);
+                MemberInfo member = type.GetMember(parts[i], All).First();
+                owner = member is FieldInfo field ? field.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
+                type = owner.GetType();
+            }
+
+            MethodInfo method = type.GetMethods(All)
+                .First(m => m.Name == parts[parts.Length - 1] && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-
-            object component = null;
             if (!method.IsStatic)
             {
-                component = UnityEngine.Object.FindObjectsOfType(type).ElementAtOrDefault(index)
-                    ?? throw new InvalidOperationException("no live " + typeName);
+                owner ??= Live(type, index, typeName);
             }
-            object result = method.Invoke(component, values);
-            if (result is IEnumerator routine && component is MonoBehaviour behaviour)
+            object result = method.Invoke(method.IsStatic ? null : owner, values);
+            if (result is IEnumerator routine && owner is MonoBehaviour behaviour)
             {
                 behaviour.StartCoroutine(routine);
             }
             return result;
+        }
+
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        static object Live(Type type, int index, string typeName)
+        {
+            return UnityEngine.Object.FindObjectsOfType(type).ElementAtOrDefault(index)
+                ?? throw new InvalidOperationException("no live " + typeName);
         }
 
         static object Convert(string value, Type type)

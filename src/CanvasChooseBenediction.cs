@@ -150,6 +150,7 @@ public class CanvasChooseBenediction : MonoBehaviour
 			{
 				AnalyticsTool.ChooseFountain("LengthenBlessing");
 				m_specialEffect.RemainingFight += 5;
+				PlayerGameplay.Instance.CurrentBenedictionTurnRemaining = m_specialEffect.RemainingFight;
 			}
 			else
 			{
@@ -164,7 +165,7 @@ public class CanvasChooseBenediction : MonoBehaviour
 			MainGameplay.Instance.StartSpecialEffect(benediction, 5);
 			// The banner is run on MainGameplayUI because this canvas destroys itself shortly
 			// after Close.
-			StartCoroutine(MainGameplayUI.Instance.BenedictionUI.Show(benediction.RemainingFight, (int)benediction.Type));
+			MainGameplayUI.Instance.StartCoroutine(MainGameplayUI.Instance.BenedictionUI.Show(benediction.RemainingFight, (int)benediction.Type));
 		}
 
 		Close();

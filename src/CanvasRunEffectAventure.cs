@@ -40,6 +40,7 @@ public class CanvasRunEffectAventure : MonoBehaviour
             else
             {
                 m_effectDisplay[i].Initialize(RunEffectManager.Instance.GetRunEffectDescription(runEffect));
+                m_effectDisplay[i].gameObject.SetActive(true);
             }
             i++;
         }
@@ -58,7 +59,7 @@ public class CanvasRunEffectAventure : MonoBehaviour
     {
         // The modifier is shown as a rounded percentage; for example 1.25 becomes 125%, coloured
         // good above 100, bad below, neutral at exactly 100.
-        var multiplier = System.Math.Round(CanvasGameOver.CalculateRunEffectModifier(m_effectDisplay) * 100);
+        var multiplier = System.Math.Round(CanvasGameOver.CalculateRunEffectModifier(m_effectDisplay.FindAll(e => e.gameObject.activeSelf)) * 100);
         if (multiplier > 100)
         {
             MultiplierText.color = CanvasGameOver.ColorGoodModifier;

@@ -470,11 +470,13 @@ public class HeroGroupView : MonoBehaviour
     #region Fight
 
     /// <summary>
-    /// Called by MainGameplay when a fight starts: the class and the group's capacities act.
+    /// Called by MainGameplay when a fight starts: the class and the group's capacities act. An
+    /// invincibility given during the last fight (a choice event left on retreat) ends.
     /// </summary>
     public void StartFight()
     {
         m_inFight = true;
+        m_invincible = false;
         m_attackTimer = Random.Range(0.1f, AttackInterval * 0.5f);
         m_classBehavior.StartFight(this);
         GroupInstance instance = GetGroupInstance();
@@ -673,6 +675,7 @@ public class HeroGroupView : MonoBehaviour
             if (unit != null && unit.ActorView != null)
                 unit.ActorView.PlayAction("Ulti");
         }
+        AchievementsManager.Instance.ProgressTracker.AddSpell(ClassType);
         m_classBehavior.LaunchSpell(this);
     }
 
@@ -807,6 +810,7 @@ public class HeroGroupView : MonoBehaviour
         }
         if (gained <= 0f)
             return false;
+        AchievementsManager.Instance.ProgressTracker.AddHeal(gained);
         MainGameplayUI.Instance.AddTextFeedback(transform.position, "+" + (int)gained, Color.green, Vector3.one, false, 0.2f);
         return true;
     }

@@ -216,8 +216,15 @@ public class HeroView : UnitView
             ActorView.PlayAction("Hit");
     }
 
+    protected override void OnDamaged(float damage, HitType hitType)
+    {
+        if (hitType != HitType.Ally)
+            AchievementsManager.Instance.ProgressTracker.AddHit(damage);
+    }
+
     protected override void OnLifeZero()
     {
+        AchievementsManager.Instance.ProgressTracker.AddUnitLost();
         if (m_group != null)
             m_group.OnUnitDead(this);
         StartCoroutine(DeathRoutine());

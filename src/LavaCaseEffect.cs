@@ -1,17 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// Lava tile of the lava world. A fractured tile breaks, turns to lava and cools back to rock on
-/// its own; a group standing on lava is burnt at once and then every DamageInterval seconds.
+/// Lava tile of the lava world. A fractured tile gives way under a group: it reaches its breaking
+/// point, and BreakDelay seconds later it is lava, which cools back to rock after CoolDelay. A group
+/// on lava is burnt on entering and then every DamageInterval seconds.
 /// </summary>
 public class LavaCaseEffect : BoardCaseEffect
 {
     public ActorViewStandAlone View;
 
-    public AttackType LavaDamage = AttackType.Weak;
+    public AttackType LavaDamage = AttackType.SuperWeak;
     public float BreakDelay = 1.5f;
-    public float MeltDelay = 1f;
-    public float CoolDelay = 4f;
+    public float CoolDelay = 3f;
     public float DamageInterval = 1f;
 
     private LavaCaseState m_state = LavaCaseState.Rock;
@@ -36,8 +36,8 @@ public class LavaCaseEffect : BoardCaseEffect
     }
 
     /// <summary>
-    /// With immediate set the tile shows the new state without its transition animation. The
-    /// timer of the new state starts from zero either way.
+    /// With immediate set the tile shows the new state without its transition animation. A tile
+    /// fractured under a group goes on to its breaking point at once.
     /// </summary>
     public void SetState(LavaCaseState state, bool immediate)
     {
@@ -49,9 +49,19 @@ public class LavaCaseEffect : BoardCaseEffect
             View.PlayAction(state.ToString(), false);
         }
 
-        if (state == LavaCaseState.Lava && m_case != null && m_case.CurrentGroup != null)
+        HeroGroupView group = m_case != null ? m_case.CurrentGroup : null;
+        if (group == null)
         {
-            ApplyEffect(m_case.CurrentGroup);
+            return;
+        }
+
+        if (state == LavaCaseState.Fractured)
+        {
+            SetState(LavaCaseState.BreakingPoint, immediate);
+        }
+        else if (state == LavaCaseState.Lava)
+        {
+            ApplyEffect(group);
         }
     }
 
@@ -76,7 +86,16 @@ public class LavaCaseEffect : BoardCaseEffect
 
     public override void OnEnter(HeroGroupView currentGroup)
     {
-        if (IsDangerous)
+        if (currentGroup == null)
+        {
+            return;
+        }
+
+        if (m_state == LavaCaseState.Fractured)
+        {
+            SetState(LavaCaseState.BreakingPoint, false);
+        }
+        else if (IsDangerous)
         {
             ApplyEffect(currentGroup);
         }
@@ -90,11 +109,7 @@ public class LavaCaseEffect : BoardCaseEffect
         }
 
         m_stateTimer += Time.deltaTime;
-        if (m_state == LavaCaseState.Fractured && m_stateTimer >= BreakDelay)
-        {
-            SetState(LavaCaseState.BreakingPoint, false);
-        }
-        else if (m_state == LavaCaseState.BreakingPoint && m_stateTimer >= MeltDelay)
+        if (m_state == LavaCaseState.BreakingPoint && m_stateTimer >= BreakDelay)
         {
             SetState(LavaCaseState.Lava, false);
         }

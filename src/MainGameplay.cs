@@ -263,7 +263,7 @@ public class MainGameplay : MonoBehaviour
     /// Keeps the run's heroes (class and life) as the board has them, for the run save: leaders
     /// first in their class, summons left out.
     /// </summary>
-    void SaveHeroes()
+    public void SaveHeroes()
     {
         List<HeroInstance> heroes = new List<HeroInstance>();
 

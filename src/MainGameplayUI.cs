@@ -209,6 +209,24 @@ public class MainGameplayUI : MonoBehaviour
         MainGameplay.Instance.GameHistory.ShowMap();
     }
 
+    /// <summary>
+    /// The debug button of the map: instead of a location, the debug event lets any fight or
+    /// event of the worlds be chosen and played, again and again.
+    /// </summary>
+    public void OnClickDebugEvent()
+    {
+        if (!ChooseDestinationParent.activeSelf || MainGameplay.Instance.IsGameOver)
+        {
+            return;
+        }
+
+        ChooseDestinationParent.SetActive(false);
+        SetIsMenu(false);
+        SetTeamActiveState(true);
+        MainGameplay.Instance.CurrentEvent = new DebugGameEvent(EnemyType.None);
+        SequentialManager.Instance.PlaySequence("MainGame", MainGameplay.Instance.CurrentEvent.Start(MainGameplay.Instance.GameHistory));
+    }
+
     public void ShowLittleVictory()
     {
         PanelLittleVictory.SetActive(true);

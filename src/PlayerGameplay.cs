@@ -374,6 +374,11 @@ public class PlayerGameplay : MonoBehaviour
     public RunSave ToRunSave()
     {
         RunSave save = SaveManager.Instance.CurrentRunSave != null ? SaveManager.Instance.CurrentRunSave.Clone() : new RunSave();
+        // The heroes as the board has them now, not as the last frame left them.
+        if (MainGameplay.Instance != null && !MainGameplay.Instance.IsGameOver)
+        {
+            MainGameplay.Instance.SaveHeroes();
+        }
         if (GameHistoryData.CurrentNode != null)
         {
             save.NodeIndex = GameHistoryData.CurrentNode.Id;
@@ -415,7 +420,7 @@ public class PlayerGameplay : MonoBehaviour
         CurrentBenediction = save.CurrentBenediction;
         CurrentBenedictionTurnRemaining = save.CurrentBenedictionTurnRemaining;
         Composition = new CompositionInformation(save.Groups.Select(g => (HeroClass)g.HeroClass).ToArray());
-        Composition.LeaderDatas = save.Leaders.Select(l => new LeaderInstance(l)).ToList();
+        Composition.LeaderDatas = save.Leaders.Select(l => LeadersUnlocked.Find(u => u.LeaderType == l.Type) ?? new LeaderInstance(l)).ToList();
         GroupInstances.Clear();
         foreach (RunSave.Types.Group savedGroup in save.Groups)
         {

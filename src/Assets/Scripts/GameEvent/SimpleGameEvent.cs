@@ -141,6 +141,13 @@ namespace Assets.Scripts.GameEvent
                 consequences = new List<SimpleQuestConsequence> { choice.Consequences[m_consequenceIndex] };
             }
 
+            // Paying gold for an item or a relic buys it.
+            if (consequences.Exists(c => c.ConsequenceType == GameEventConsequenceType.RemoveGold || c.ConsequenceType == GameEventConsequenceType.RemovePercentGold)
+                && consequences.Exists(c => c.ConsequenceType is GameEventConsequenceType.AddItemCommon or GameEventConsequenceType.AddItemRare or GameEventConsequenceType.AddItemEpic or GameEventConsequenceType.AddItemLegendary or GameEventConsequenceType.AddRelic or GameEventConsequenceType.AddItemByID))
+            {
+                AchievementsManager.Instance.ProgressTracker.AddItemBought();
+            }
+
             foreach (SimpleQuestConsequence consequence in consequences)
             {
                 if (consequence.ConsequenceType == GameEventConsequenceType.Fight ||
@@ -224,6 +231,7 @@ namespace Assets.Scripts.GameEvent
                 case GameEventConsequenceType.AddHero:
                     if (m_heroInfo != null)
                     {
+                        AchievementsManager.Instance.ProgressTracker.AddHeroRecruited();
                         MainGameplay.Instance.AddHero(m_heroInfo);
                         for (int i = 1; i < (int)consequence.ConsequenceAmount; i++)
                         {
@@ -232,6 +240,12 @@ namespace Assets.Scripts.GameEvent
                     }
                     break;
                 case GameEventConsequenceType.AddHeroClass:
+                    AchievementsManager.Instance.ProgressTracker.AddHeroRecruited();
+                    // A class new to the run gets its group, so the run save keeps its heroes.
+                    if (!PlayerGameplay.Instance.GroupInstances.ContainsKey(consequence.ConsequenceClass))
+                    {
+                        PlayerGameplay.Instance.GroupInstances[consequence.ConsequenceClass] = new GroupInstance(consequence.ConsequenceClass);
+                    }
                     for (int i = 0; i < (int)consequence.ConsequenceAmount; i++)
                     {
                         MainGameplay.Instance.AddHero(HeroCreator.Instance.CreateUnit(consequence.ConsequenceClass));
