@@ -1,6 +1,7 @@
 // The player's clicks, one a line: "call Type.Method [args]" calls that method on the live component
-// of that type as a button wired to it would ("Type#N" picks the N-th live one; a static method needs
-// none; "Type.Field.Method" follows fields first, as "CanvasConfirmation.YesButton.onClick.Invoke");
+// of that type as a button wired to it would, an active one first ("Type#N" picks the N-th; a static method needs
+// none; "Type.Field.Method" follows fields first, as "CanvasConfirmation.YesButton.onClick.Invoke";
+// an argument of any enum is written "EnumType.Value");
 // "wait SECONDS" runs the frames of that time.
 using System;
 using System.Collections;
@@ -79,7 +80,8 @@ namespace Example
         static object Live(Type type, int index, string typeName)
         {
             return UnityEngine.Object.FindObjectsOfType(type).ElementAtOrDefault(index)
-                ?? throw new InvalidOperationException("no live " + typeName);
+                ?? UnityEngine.Object.FindObjectsOfType(type, true).ElementAtOrDefault(index)
+                ?? throw new InvalidOperationException("no " + typeName + " in the scene");
         }
 
         static object Convert(string value, Type type)
@@ -87,6 +89,12 @@ namespace Example
             if (type.IsEnum)
             {
                 return Enum.Parse(type, value);
+            }
+            if (type == typeof(Enum))
+            {
+                int dot = value.LastIndexOf('.');
+                Type enumType = typeof(StartScene).Assembly.GetTypes().First(t => t.IsEnum && t.Name == value.Substring(0, dot));
+                return Enum.Parse(enumType, value.Substring(dot + 1));
             }
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }

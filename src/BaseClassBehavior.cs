@@ -179,7 +179,8 @@ public class BaseClassBehavior
     }
 
     /// <summary>
-    /// A fireball on the target worth twice one attack of the whole group.
+    /// A fireball on the target worth fifteen attacks of the whole group: at the first level it
+    /// finishes the tutorial's wounded target (350 life) on its own.
     /// </summary>
     void FireBall(HeroGroupView group)
     {
@@ -192,7 +193,7 @@ public class BaseClassBehavior
         GameObject spell = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.SpellFireMagician);
         spell.transform.position = group.GetCase().transform.position;
         BulletTarget bullet = spell.GetComponent<BulletTarget>();
-        bullet.Damage = group.GetGroupDamage() * 2f;
+        bullet.Damage = group.GetGroupDamage() * 15f;
         bullet.Target = target;
     }
 

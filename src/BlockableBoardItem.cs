@@ -7,6 +7,7 @@ public class BlockableBoardItem : BaseBoardItem
     public override void Initialize(BoardCase boardCase, bool enterGroup = false)
     {
         base.Initialize(boardCase, enterGroup);
+        transform.position = boardCase.transform.position;
         boardCase.Blocked = true;
     }
 

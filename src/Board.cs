@@ -14,7 +14,7 @@ public class Board : MonoBehaviour
     /// <summary>
     /// Distance between two neighbouring cases, used when the board lays out its own cases.
     /// </summary>
-    public float CaseSize = 1.4f;
+    public float CaseSize = 0.25f;
 
     void Awake()
     {

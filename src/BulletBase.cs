@@ -16,9 +16,13 @@ public class BulletBase : MonoBehaviour
     public float LifeTime = 5f;
     public bool DestroyedOnHit = true;
     /// <summary>
+    /// Set on the projectiles that a rock on the board shelters the heroes from, as a sandstorm.
+    /// </summary>
+    public bool StoppedByRocks;
+    /// <summary>
     /// Distance in the board plane under which a hero is touched.
     /// </summary>
-    public float HitRadius = 0.12f;
+    public float HitRadius = 0.08f;
     public SpriteRenderer SpriteRenderer;
     public int SortingOffset;
 
@@ -30,7 +34,7 @@ public class BulletBase : MonoBehaviour
     /// </summary>
     public static Vector3 OffsetHitEnemy()
     {
-        return new Vector3(0f, 0.2f, 0f);
+        return new Vector3(0f, 0.04f, 0f);
     }
 
     protected virtual void Update()
@@ -49,8 +53,28 @@ public class BulletBase : MonoBehaviour
         }
 
         Move();
+        if (StoppedByRocks && TouchesRock())
+        {
+            DestroyBullet();
+            return;
+        }
         if (!m_destroyed)
             HitHeroes();
+    }
+
+    bool TouchesRock()
+    {
+        foreach (BoardCase boardCase in MainGameplay.Instance.Board.Cases)
+        {
+            if (!(boardCase.CurrentItemOnTile is RockBoardItem))
+                continue;
+
+            Vector3 distance = transform.position - boardCase.CurrentItemOnTile.transform.position;
+            distance.z = 0f;
+            if (distance.sqrMagnitude <= HitRadius * HitRadius)
+                return true;
+        }
+        return false;
     }
 
     protected virtual void LateUpdate()

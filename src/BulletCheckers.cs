@@ -13,7 +13,7 @@ public class BulletCheckers : MonoBehaviour
     public float DelayFirstCase = 1f;
     public float DelayJump = 0.5f;
     public float JumpTime = 0.3f;
-    public float JumpHeight = 0.3f;
+    public float JumpHeight = 0.054f;
     public GameObject Visual;
 
     private Action m_onBoardLeave;

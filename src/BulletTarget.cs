@@ -9,7 +9,7 @@ using UnityEngine;
 public class BulletTarget : MonoBehaviour
 {
     public float Damage;
-    public float Speed = 6f;
+    public float Speed = 1.1f;
     public Vector2 Offset;
 
     [NonSerialized]

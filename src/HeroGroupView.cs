@@ -20,7 +20,7 @@ public class HeroGroupView : MonoBehaviour
     /// Mana gained per second in a fight; 10 fills the spell in ten seconds.
     /// </summary>
     public float ManaPerSecond = 10f;
-    public Vector3 BarsOffset = new Vector3(0f, 0.45f, 0f);
+    public Vector3 BarsOffset = new Vector3(0f, 0.08f, 0f);
     public GameObject SelectionVisual;
 
     [Header("Leader common capacities")]
@@ -46,11 +46,11 @@ public class HeroGroupView : MonoBehaviour
 
     static readonly Vector3[] s_formation =
     {
-        new Vector3(-0.2f, 0.12f, 0f),
-        new Vector3(0.2f, 0.12f, 0f),
-        new Vector3(0f, -0.12f, 0f),
-        new Vector3(-0.3f, -0.2f, 0f),
-        new Vector3(0.3f, -0.2f, 0f),
+        new Vector3(-0.036f, 0.021f, 0f),
+        new Vector3(0.036f, 0.021f, 0f),
+        new Vector3(0f, -0.021f, 0f),
+        new Vector3(-0.054f, -0.036f, 0f),
+        new Vector3(0.054f, -0.036f, 0f),
     };
 
     BaseClassBehavior m_classBehavior;
@@ -65,6 +65,7 @@ public class HeroGroupView : MonoBehaviour
     Vector3 m_swipDirection;
     GameObject m_groupEffect;
     List<Vector3> m_offsets = new List<Vector3>();
+    HeroView m_lastUnitLost;
 
     GameObject m_bars;
     Transform m_lifeFill;
@@ -252,8 +253,14 @@ public class HeroGroupView : MonoBehaviour
         return m_case;
     }
 
+    /// <summary>
+    /// A group that has just lost its last hero still answers that hero for index 0, so the hit
+    /// that killed it can show where it fell.
+    /// </summary>
     public HeroView GetUnit(int index)
     {
+        if (index == 0 && Units.Count == 0 && m_dead)
+            return m_lastUnitLost;
         if (index < 0 || index >= Units.Count)
             return null;
         return Units[index];
@@ -384,7 +391,7 @@ public class HeroGroupView : MonoBehaviour
         for (int i = 0; i < Units.Count; i++)
         {
             Vector3 offset = s_formation[i % s_formation.Length];
-            offset += (Vector3)(Random.insideUnitCircle * 0.04f);
+            offset += (Vector3)(Random.insideUnitCircle * 0.007f);
             m_offsets.Add(offset);
         }
         if (m_case != null)
@@ -818,6 +825,7 @@ public class HeroGroupView : MonoBehaviour
     public void OnUnitDead(HeroView unit)
     {
         Units.Remove(unit);
+        m_lastUnitLost = unit;
         if (unit.UnitInformations.LeaderData != null)
         {
             GroupInstance instance = GetGroupInstance();

@@ -156,7 +156,7 @@ public class HeroView : UnitView
         {
             passed += Time.deltaTime;
             float t = Mathf.Clamp01(passed / time);
-            transform.position = Vector3.Lerp(start, destination, t) + new Vector3(0f, Mathf.Sin(t * Mathf.PI) * 0.3f, 0f);
+            transform.position = Vector3.Lerp(start, destination, t) + new Vector3(0f, Mathf.Sin(t * Mathf.PI) * 0.054f, 0f);
             yield return null;
         }
         transform.position = destination;

@@ -10,7 +10,7 @@ public class MagicBarrier : MonoBehaviour
 {
     public float Damage;
     public bool CanUpdate = true;
-    public Vector2 Size = new Vector2(0.6f, 0.6f);
+    public Vector2 Size = new Vector2(0.11f, 0.11f);
     public float HitInterval = 1f;
 
     public float DamageInterval
@@ -46,9 +46,13 @@ public class MagicBarrier : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A barrier shrunk to nothing (its enemy dying) touches nothing.
+    /// </summary>
     bool Touches(Vector3 position)
     {
-        Vector3 local = transform.InverseTransformPoint(position);
-        return Mathf.Abs(local.x) <= Size.x * 0.5f && Mathf.Abs(local.y) <= Size.y * 0.5f;
+        Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+        Vector3 scale = transform.lossyScale;
+        return Mathf.Abs(local.x) <= Size.x * Mathf.Abs(scale.x) * 0.5f && Mathf.Abs(local.y) <= Size.y * Mathf.Abs(scale.y) * 0.5f;
     }
 }

@@ -460,7 +460,6 @@ public class MainGameplay : MonoBehaviour
     public void AddEnemy(EnemyView enemy)
     {
         Enemies.Add(enemy);
-        CurrentEvent.AddGameplayGameObject(enemy.gameObject);
     }
 
     /// <summary>

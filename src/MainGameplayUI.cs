@@ -280,7 +280,7 @@ public class MainGameplayUI : MonoBehaviour
         Vector3 finalScale = important ? scale * 1.5f : scale;
         LeanTween.scale(feedback.gameObject, finalScale, popDuration).setEaseOutCubic();
         float life = important ? 1.2f : 0.6f;
-        LeanTween.moveY(feedback.gameObject, position.y + 0.5f, life).setDelay(popDuration);
+        LeanTween.moveY(feedback.gameObject, position.y + 0.09f, life).setDelay(popDuration);
         Destroy(feedback.gameObject, popDuration + life);
     }
 

@@ -17,6 +17,12 @@ public class RockBoardItem : MoveableBoardItem
         get { return m_wasHit; }
     }
 
+    public override void Initialize(BoardCase boardCase, bool enterGroup = false)
+    {
+        base.Initialize(boardCase, enterGroup);
+        transform.position = boardCase.transform.position;
+    }
+
     public void Show()
     {
         Visual.SetActive(true);

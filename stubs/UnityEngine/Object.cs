@@ -105,9 +105,9 @@ namespace UnityEngine
             return Engine.LiveComponents().OfType<T>().FirstOrDefault(c => ((Component)(Object)c).gameObject.activeInHierarchy);
         }
 
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
         {
-            return Engine.LiveComponents().Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray();
+            return Engine.LiveComponents().Where(c => type.IsInstanceOfType(c) && (includeInactive || c.gameObject.activeInHierarchy)).ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,7 +6,6 @@ using com.pelnerix.dts;
 using Google.Protobuf;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -45,13 +43,13 @@ namespace Game.Tests
             return folder;
         }
 
-        /// <summary>A run of the first world on the map of that seed: three level-1 heroes per class.</summary>
+        /// <summary>A run of the first world on the map of that seed: three heroes per class, of a seasoned level.</summary>
         static RunSave Team(int seed, params HeroClass[] classes)
         {
             var run = new RunSave { RunSeed = seed, WorldDifficulty = 1, ItemsPowerPool = 1 };
             foreach (HeroClass heroClass in classes)
             {
-                run.Groups.Add(new RunSave.Types.Group { HeroClass = (int)heroClass, Level = 1 });
+                run.Groups.Add(new RunSave.Types.Group { HeroClass = (int)heroClass, Level = 6 });
                 for (int i = 0; i < 3; i++)
                 {
                     run.Heroes.Add(new RunSave.Types.Hero { ClassType = (int)heroClass });
@@ -110,16 +108,85 @@ namespace Game.Tests
             throw new InvalidOperationException("no map holds that location");
         }
 
+        /// <summary>The first seed whose map starts with a fight against a goblin at its first exit.</summary>
+        static int SeedFirstFightingGobelins()
+        {
+            int seed = 1;
+            while (Map(seed).Generator.FirstNode.NextNodes[0].Parameters[0] != (int)EnemyType.Gobelin)
+            {
+                seed++;
+            }
+            return seed;
+        }
+
+        static bool IsFight(LocationNode node)
+        {
+            return node.Type == LocationNode.NodeType.NormalFight;
+        }
+
         static bool IsEvent(LocationNode node, GameEventType type)
         {
             return node.Type == LocationNode.NodeType.Event && node.Parameters[0] == (int)type;
         }
 
-        /// <summary>A run of the ranged team standing before the last location before the boss.</summary>
+        /// <summary>A run standing on a location that leads to the boss.</summary>
         static RunSave BeforeBoss(out int target)
         {
             GameHistoryData map = Map(1234);
             return Before(map, map.Generator.BossNode, Team(1234, HeroClass.Warrior, HeroClass.Archer, HeroClass.Healer), out target);
+        }
+
+        /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
+        static void StartRun(RunSave run)
+        {
+            GameHost.ResetEngine();
+            // A new process starts with the statics that outlive a scene at their first values.
+            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            VersionUpdate.Instance = null;
+            UIManager.Instance = null;
+            Directory.CreateDirectory(Slot(Application.persistentDataPath));
+            File.WriteAllBytes(Path.Combine(Slot(Application.persistentDataPath), "runSave.dat"), run.ToByteArray());
+            Application.version = "1.0.4";
+            Example.Scenes.Register();
+            Engine.LoadFirstScene(Example.Scenes.Boot);
+            Assert.True(Engine.WaitFor(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf, 10f));
+        }
+
+        static void Click(string line)
+        {
+            Example.Clicks.Run(line);
+        }
+
+        /// <summary>Where the case shows on the screen, in pixels: the camera's ScreenToWorldPoint undone.</summary>
+        static Vector2 OnScreen(BoardCase boardCase)
+        {
+            Camera camera = Camera.main;
+            float unitsPerPixel = 2f * camera.orthographicSize / Screen.height;
+            Vector3 offset = boardCase.transform.position - camera.transform.position;
+            return new Vector2(Screen.height * camera.aspect / 2f + offset.x / unitsPerPixel, Screen.height / 2f + offset.y / unitsPerPixel);
+        }
+
+        static string Pointer(string action, Vector2 point)
+        {
+            return FormattableString.Invariant($"call Input.{action} {point.x} {point.y}");
+        }
+
+        /// <summary>Presses the case, drags one case away in that direction, and lets go.</summary>
+        static void Swipe(BoardCase from, int dx, int dy)
+        {
+            Vector2 start = OnScreen(from);
+            Click(Pointer("PressPointer", start));
+            Click("wait 0.1");
+            Click(Pointer("PressPointer", start + new Vector2(dx, dy) * 200f));
+            Click("wait 0.1");
+            Click("call Input.ReleasePointer");
+            Click("wait 0.1");
+        }
+
+        static void Tap(HeroGroupView group)
+        {
+            Click(Pointer("Tap", OnScreen(group.GetCase())));
+            Click("wait 0.1");
         }
 
         static readonly string[] ClassicRunFromTheMenu =
@@ -152,6 +219,216 @@ namespace Game.Tests
             GlobalSave global = Global(folder);
             Assert.True(global.ClassicModeUnlocked);
             Assert.Equal(1, Assert.Single(global.CollectionEnemies).KillCount);
+        }
+
+        [Fact]
+        public void ResumedRunReturnsToItsMapAndTheBossOpensTheNextWorldOrWinsTheLastOne()
+        {
+            string classic = Saved(BeforeBoss(out int target));
+            EnemyType boss = WorldsDefinitions.Instance.WorldsAvailable[0].Boss;
+
+            string output = GameHost.Run(classic, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 55",
+                "call CanvasItemFound.OnClickClose", "wait 4");
+
+            Assert.Contains("== scene MainGameplay", output);
+            Assert.Contains("Timer Boss", output);
+            RunSave run = Run(classic);
+            Assert.Equal(1, run.WorldIndex);
+            Assert.Equal(0, run.NodeIndex);
+            Assert.Empty(run.NodesVisited);
+            Assert.Equal(2, run.WorldDifficulty);
+            Assert.Equal(2, run.ItemsPowerPool);
+            RunSave.Types.Encouter encounter = Assert.Single(run.Encounters);
+            Assert.Equal(Encounter.EncounterType.BossFight, (Encounter.EncounterType)encounter.EncounterType);
+            Assert.Equal(new[] { (int)boss }, encounter.Enemies);
+            Assert.InRange(run.Gold, 10, 15);
+            Assert.Single(Global(classic).CollectionItems);
+
+            // An adventure of one world is won by its boss: no reward, the run ends in victory.
+            string adventure = Saved(BeforeBoss(out target), new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue, CurrentAdventure = 4 });
+            output = GameHost.Run(adventure, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 50");
+            Assert.Contains("Analytics LevelComplete", output);
+            Assert.Null(Run(adventure));
+            Assert.Equal(1, Assert.Single(Global(adventure).CollectionEnemies).KillCount);
+        }
+
+        [Fact]
+        public void DoubleFightRecordsAHardEncounterAndGivesAnItemOrMoreGold()
+        {
+            int seed = Seed(n => n.Type == LocationNode.NodeType.DoubleFight, out GameHistoryData map, out LocationNode fight);
+            string folder = Saved(Before(map, fight, Team(seed, HeroClass.Warrior, HeroClass.Archer, HeroClass.FireMagician), out int target));
+
+            string output = GameHost.Run(folder, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 55",
+                "call CanvasItemFound.OnClickClose", "wait 3");
+
+            Assert.DoesNotContain("Exception", output);
+            RunSave run = Run(folder);
+            Assert.Equal(fight.Id, run.NodeIndex);
+            RunSave.Types.Encouter encounter = Assert.Single(run.Encounters);
+            Assert.Equal(Encounter.EncounterType.HardFight, (Encounter.EncounterType)encounter.EncounterType);
+            Assert.Equal(fight.Parameters.Take(2), encounter.Enemies);
+            bool itemWon = run.Groups.Any(g => g.Items.Count > 0);
+            Assert.Equal(itemWon ? 1 : 0, Global(folder).CollectionItems.Count);
+            Assert.InRange(run.Gold, itemWon ? 10 : 30, itemWon ? 19 : 39);
+        }
+
+        [Fact]
+        public void ChoiceFightsGoOnOrStopAsChosen()
+        {
+            int seed = Seed(n => IsEvent(n, GameEventType.TwoFightInARow) && n.NextNodes.Exists(IsFight), out GameHistoryData map, out LocationNode twoFights);
+            RunSave before = Before(map, twoFights, Team(seed, RangedTeam), out int target);
+
+            string fightOn = Saved(before);
+            GameHost.Run(fightOn, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
+                "call CanvasEvent.ClickChoice 0", "wait 35", "call CanvasItemFound.OnClickClose", "wait 3");
+            RunSave.Types.Encouter both = Assert.Single(Run(fightOn).Encounters);
+            Assert.Equal(Encounter.EncounterType.HardFight, (Encounter.EncounterType)both.EncounterType);
+            Assert.Equal(twoFights.Parameters.Skip(2).Take(2), both.Enemies);
+            Assert.True(Run(fightOn).Gold >= 10);
+
+            string retreat = Saved(before);
+            GameHost.Run(retreat, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
+                "call CanvasEvent.ClickChoice 1", "wait 3");
+            Assert.Empty(Run(retreat).Encounters);
+            Assert.Equal(0, Run(retreat).Gold);
+            Assert.Equal(twoFights.Id, Run(retreat).NodeIndex);
+            // The heroes, safe while the choice was open, are hit again in the next fight.
+            string nextFight = Saved(before);
+            GameHost.Run(nextFight, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
+                "call CanvasEvent.ClickChoice 1", "wait 3", "call MainGameplayUI.OnClickGo",
+                "call LocationNodeTarget#" + (twoFights.NextNodes.FindIndex(IsFight) + 1) + ".OnClick", "wait 25",
+                "call CanvasItemFound.OnClickClose", "wait 3");
+            Assert.Single(Run(nextFight).Encounters);
+            Assert.True(Run(nextFight).Heroes.Sum(h => h.Life) < Run(retreat).Heroes.Sum(h => h.Life));
+
+            seed = Seed(n => IsEvent(n, GameEventType.DontKillMonster), out map, out LocationNode guardian);
+            before = Before(map, guardian, Team(seed, RangedTeam), out target);
+
+            string spare = Saved(before);
+            GameHost.Run(spare, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 20",
+                "call CanvasEvent.ClickChoice 1", "wait 2", "call CanvasEvent.ClickChoice 0", "wait 2");
+            Assert.Empty(Run(spare).Encounters);
+            Assert.NotEqual(0, Run(spare).CurrentBenediction);
+            // Given for two fights, the spared monster's fight being the first.
+            Assert.Equal(1, Run(spare).CurrentBenedictionTurnRemaining);
+
+            string kill = Saved(before);
+            GameHost.Run(kill, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 20",
+                "call CanvasEvent.ClickChoice 0", "wait 20", "call CanvasItemFound.OnClickClose", "wait 3");
+            RunSave.Types.Encouter killed = Assert.Single(Run(kill).Encounters);
+            Assert.Equal(guardian.Parameters[2], killed.Enemies.Single());
+        }
+
+        [Fact]
+        public void FightLostByEveryGroupEndsTheRunInGameOver()
+        {
+            RunSave run = Team(1234, HeroClass.Healer);
+            foreach (RunSave.Types.Hero hero in run.Heroes)
+            {
+                hero.Life = 1;
+            }
+            string folder = Saved(run);
+
+            string output = GameHost.Run(folder, "wait 3", "call MainGameplayUI.OnClickGo", "call LocationNodeTarget.OnClick", "wait 20",
+                "call CanvasGameOver.ClickNextGems", "wait 1");
+
+            Assert.Contains("Start FIGHT ENNEMY", output);
+            Assert.Null(Run(folder));
+            Assert.Empty(Global(folder).CollectionEnemies);
+            Assert.Contains("== scene MainMenu", output);
+        }
+
+        [Fact]
+        public void DebugEventPlaysAnyFightOfTheWorldsAgainAndAgain()
+        {
+            string folder = Saved(Team(1234, RangedTeam));
+
+            string output = GameHost.Run(folder, "wait 3", "call MainGameplayUI.OnClickGo", "call MainGameplayUI.OnClickDebugEvent", "wait 1",
+                "call DebugGameEventCanvas.ClickFights", "call DebugGameEventCanvas.ClickEntry 0", "wait 20",
+                "call DebugGameEventCanvas.ClickFights", "call DebugGameEventCanvas.ClickEntry 1", "wait 4");
+
+            Assert.Equal(2, output.Split("Start FIGHT ENNEMY").Length - 1);
+            Assert.DoesNotContain("! ", output);
+            Assert.Empty(Run(folder).Encounters);
+        }
+
+        [Fact]
+        public void GroupIsSelectedMovedBySwipesCastsItsSpellAndStrikesFromTheFrontRow()
+        {
+            int seed = SeedFirstFightingGobelins();
+            StartRun(Team(seed, HeroClass.Warrior));
+            Click("call MainGameplayUI.OnClickGo");
+            Click("call LocationNodeTarget.OnClick");
+            EnemyView enemy = null;
+            Assert.True(Engine.WaitFor(() => (enemy = MainGameplay.Instance.Enemies.FirstOrDefault()) != null && enemy.Attackable, 10f));
+            HeroGroupView warriors = Assert.Single(MainGameplay.Instance.PlayerGroups);
+
+            Click(Pointer("PressPointer", OnScreen(warriors.GetCase())));
+            Assert.True(warriors.SelectionVisual.activeSelf);
+            Click("call Input.ReleasePointer");
+            while (warriors.GetCase().Y > 0)
+            {
+                int row = warriors.GetCase().Y;
+                Swipe(warriors.GetCase(), 0, -1);
+                Assert.Equal(row - 1, warriors.GetCase().Y);
+            }
+            int column = warriors.GetCase().X;
+            int side = column < 2 ? 1 : -1;
+            Swipe(warriors.GetCase(), side, 0);
+            Assert.Equal(column + side, warriors.GetCase().X);
+            Assert.False(warriors.SelectionVisual.activeSelf);
+
+            // From the back row a melee group cannot reach the enemy while its mana fills; from
+            // the front row it strikes, and a tap casts its shield on its case.
+            float enemyLife = enemy.Life;
+            Assert.True(Engine.WaitFor(() => warriors.Mana >= HeroGroupView.ManaMax, 12f));
+            Assert.Equal(enemyLife, enemy.Life);
+            Swipe(warriors.GetCase(), 0, 1);
+            Swipe(warriors.GetCase(), 0, 1);
+            Assert.Equal(2, warriors.GetCase().Y);
+            Tap(warriors);
+            Assert.True(warriors.GetCase().HasShield());
+            Assert.True(warriors.Mana < 10f);
+            Assert.True(Engine.WaitFor(() => enemy.Life < enemyLife, 3f));
+            Assert.True(Engine.WaitFor(() => PlayerGameplay.Instance.Encounters.Count == 1, 20f));
+            Assert.Contains(warriors.Units, unit => unit.Life < unit.LifeMax);
+            Assert.False(MainGameplay.Instance.IsGameOver);
+        }
+
+        [Fact]
+        public void ClassSpellsRecruitGiveManaAndHealEveryGroup()
+        {
+            int seed = SeedFirstFightingGobelins();
+            RunSave run = Team(seed, HeroClass.Peasant, HeroClass.ManaHealer, HeroClass.Healer);
+            run.Heroes.RemoveAt(0);
+            foreach (RunSave.Types.Hero hero in run.Heroes)
+            {
+                hero.Life = 20;
+            }
+            foreach (RunSave.Types.Group group in run.Groups)
+            {
+                group.Level = 1;
+            }
+            StartRun(run);
+            Click("call MainGameplayUI.OnClickGo");
+            Click("call LocationNodeTarget.OnClick");
+            HeroGroupView peasants = MainGameplay.Instance.GetGroup(HeroClass.Peasant);
+            HeroGroupView manaHealers = MainGameplay.Instance.GetGroup(HeroClass.ManaHealer);
+            HeroGroupView healers = MainGameplay.Instance.GetGroup(HeroClass.Healer);
+            Assert.True(Engine.WaitFor(() => healers.Mana >= HeroGroupView.ManaMax, 15f));
+
+            // The peasants' call brings one more peasant, up to three; the mana healers give each
+            // other group ten mana apiece; the healers heal every group by one attack of theirs.
+            Tap(peasants);
+            Assert.Equal(3, peasants.UnitsCount);
+            float peasantMana = peasants.Mana + 10f * manaHealers.UnitsCount;
+            Tap(manaHealers);
+            Assert.Equal(peasantMana, peasants.Mana, 2f);
+            float lifeBefore = MainGameplay.Instance.PlayerUnits.Sum(u => u.Life);
+            float heal = healers.GetGroupDamage();
+            Tap(healers);
+            Assert.True(healers.Mana < 10f);
+            Assert.True(MainGameplay.Instance.PlayerUnits.Sum(u => u.Life) >= lifeBefore + heal);
         }
     }
 }

@@ -23,6 +23,7 @@ namespace Game.Tests
             // A new process starts with the statics that outlive a scene at their first values.
             typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             VersionUpdate.Instance = null;
+            UIManager.Instance = null;
             string slot = Path.Combine(Application.persistentDataPath, "save", "slot0");
             Directory.CreateDirectory(slot);
             File.WriteAllBytes(Path.Combine(slot, "globalSave.dat"), save.ToByteArray());

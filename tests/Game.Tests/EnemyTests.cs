@@ -1,0 +1,248 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using com.pelnerix.dts;
+using Google.Protobuf;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The enemies of a fight: the view made from the enemy's data, the AI class that the factory
+    /// gives it, the arena it sets up, its action sequences, projectiles and board items, its phases
+    /// and its death.
+    /// </summary>
+    public class EnemyTests
+    {
+        static RunSave Team(int seed, params HeroClass[] classes)
+        {
+            var run = new RunSave { RunSeed = seed, WorldDifficulty = 1, ItemsPowerPool = 1 };
+            foreach (HeroClass heroClass in classes)
+            {
+                run.Groups.Add(new RunSave.Types.Group { HeroClass = (int)heroClass, Level = 1 });
+                for (int i = 0; i < 3; i++)
+                {
+                    run.Heroes.Add(new RunSave.Types.Hero { ClassType = (int)heroClass });
+                }
+            }
+            return run;
+        }
+
+        /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
+        static void StartRun(RunSave run)
+        {
+            GameHost.ResetEngine();
+            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            VersionUpdate.Instance = null;
+            UIManager.Instance = null;
+            string slot = Path.Combine(Application.persistentDataPath, "save", "slot0");
+            Directory.CreateDirectory(slot);
+            File.WriteAllBytes(Path.Combine(slot, "runSave.dat"), run.ToByteArray());
+            Application.version = "1.0.4";
+            Example.Scenes.Register();
+            Engine.LoadFirstScene(Example.Scenes.Boot);
+            Assert.True(Engine.WaitFor(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf, 10f));
+        }
+
+        static void Click(string line)
+        {
+            Example.Clicks.Run(line);
+        }
+
+        static EnemyView WaitEnemy()
+        {
+            EnemyView enemy = null;
+            Assert.True(Engine.WaitFor(() => (enemy = MainGameplay.Instance.Enemies.FirstOrDefault()) != null, 10f));
+            return enemy;
+        }
+
+        static float Life(HeroGroupView group)
+        {
+            return group == null ? 0f : group.Units.Sum(u => u == null ? 0f : u.Life);
+        }
+
+        [Fact]
+        public void HarderFightSetsUpItsArenaAndTheBeesBombsHurtTheGroupTheyFallOnUntilTheBeeDies()
+        {
+            // On the map of seed 5 the first fight is a bomber bee; the harder-fight effect gives it
+            // a layout of magic barriers.
+            RunSave run = Team(5, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer);
+            run.RunEffectIndexes.Add((int)RunEffectType.HarderFight);
+            StartRun(run);
+            Click("call MainGameplayUI.OnClickGo");
+            Click("call LocationNodeTarget.OnClick");
+            EnemyView bee = WaitEnemy();
+
+            Assert.Equal(EnemyType.BomberBee, bee.Informations.EnemyType);
+            Assert.IsType<AIBomberBee>(bee.GetAI());
+            Assert.Equal(3, Object.FindObjectsOfType(typeof(MagicBarrier)).Length);
+            Assert.Equal(new Vector3(0f, 0.2f, 0f), bee.transform.position);
+
+            // Each bomb that goes off on a group's case takes life from that group.
+            var watched = new HashSet<MoveableBomb>();
+            var lives = new Dictionary<HeroGroupView, float>();
+            var hurt = new List<HeroGroupView>();
+            Assert.True(Engine.WaitFor(() =>
+            {
+                foreach (MoveableBomb bomb in Object.FindObjectsOfType(typeof(MoveableBomb)).Cast<MoveableBomb>())
+                {
+                    if (watched.Add(bomb))
+                    {
+                        bomb.OnDestroy += b =>
+                        {
+                            HeroGroupView group = b.CurrentCase.CurrentGroup;
+                            if (group != null && Life(group) < lives[group])
+                            {
+                                hurt.Add(group);
+                            }
+                        };
+                    }
+                }
+                foreach (HeroGroupView group in MainGameplay.Instance.PlayerGroups)
+                {
+                    lives[group] = Life(group);
+                }
+                return PlayerGameplay.Instance.Encounters.Count == 1;
+            }, 30f));
+
+            Assert.NotEmpty(watched);
+            Assert.NotEmpty(hurt);
+            Assert.Equal(new[] { EnemyType.BomberBee }, PlayerGameplay.Instance.Encounters[0].Enemies);
+            Assert.Empty(MainGameplay.Instance.Enemies);
+            Assert.False(MainGameplay.Instance.IsGameOver);
+        }
+
+        [Fact]
+        public void FactoryGivesEveryEnemyTheAIItsDataNamesAndEveryAIClassServesAnEnemy()
+        {
+            GameHost.ResetEngine();
+            EnemyInformations informations = Resources.Load<GameObject>("Managers/EnemyInformations").GetComponent<EnemyInformations>();
+            EnemyView view = GameHost.Make<EnemyView>();
+            var served = new HashSet<Type>();
+
+            foreach (EnemyData data in informations.Enemies)
+            {
+                view.Informations = new EnemyInformation(data);
+                BaseAI ai = AIFactory.GetAI(data.EnemyAiClass, view);
+                Assert.True(ai != null, data.EnemyType + " has no AI");
+                Assert.Equal(data.EnemyAiClass, ai.GetType().Name);
+                served.Add(ai.GetType());
+            }
+
+            Type[] classes = typeof(BaseAI).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(BaseAI))).ToArray();
+            Assert.Empty(classes.Except(served));
+            Assert.Null(AIFactory.GetAI("AINoSuchEnemy", view));
+        }
+
+        /// <summary>An AI whose attacks only note what they were asked to hit.</summary>
+        class RecordingAI : BaseAI
+        {
+            public readonly List<int> Cases = new List<int>();
+            public readonly List<int> Arounds = new List<int>();
+
+            public RecordingAI(EnemyView enemy) : base(enemy)
+            {
+            }
+
+            public void Play(AISequenceAction action)
+            {
+                Run(ExecuteAIAction(action));
+            }
+
+            static void Run(IEnumerator routine)
+            {
+                while (routine.MoveNext())
+                {
+                    if (routine.Current is IEnumerator inner)
+                    {
+                        Run(inner);
+                    }
+                }
+            }
+
+            protected override IEnumerator AttackCase(int index)
+            {
+                Cases.Add(index);
+                yield break;
+            }
+
+            protected override IEnumerator AttackAround(int index)
+            {
+                Arounds.Add(index);
+                yield break;
+            }
+        }
+
+        static AISequenceActions Sequence(float weight)
+        {
+            return new AISequenceActions { Weight = weight, List = new List<AISequenceAction>() };
+        }
+
+        [Fact]
+        public void SequencesAreDrawnByWeightAndRandomCasesDoNotRepeatUntilAllWereHit()
+        {
+            GameHost.ResetEngine();
+            var ai = new RecordingAI(GameHost.Make<EnemyView>());
+
+            var sequences = new List<AISequenceActions> { Sequence(2), Sequence(0), Sequence(3) };
+            float total = ai.GetTotalWeight(sequences);
+            Assert.Equal(5f, total);
+            var drawn = Enumerable.Range(0, 2000).Select(_ => sequences.IndexOf(ai.GetWeightedRandomSequence(sequences, total))).ToList();
+            Assert.DoesNotContain(1, drawn);
+            Assert.InRange(drawn.Count(i => i == 0), 700, 900);
+            Assert.InRange(drawn.Count(i => i == 2), 1100, 1300);
+            Assert.Null(ai.GetWeightedRandomSequence(new List<AISequenceActions>(), 0f));
+
+            // The nine cases come once each before any comes back.
+            for (int i = 0; i < 10; i++)
+            {
+                ai.Play(AISequenceAction.AttackCaseRnd);
+            }
+            Assert.Equal(Enumerable.Range(0, 9), ai.Cases.Take(9).OrderBy(i => i));
+            Assert.InRange(ai.Cases[9], 0, 8);
+
+            // Twelve around attacks in a row: no index twice, except 7 which is played as 1.
+            ai.FillAvailableCases();
+            for (int i = 0; i < 12; i++)
+            {
+                ai.Play(AISequenceAction.AttackAroundRandom);
+            }
+            Assert.DoesNotContain(7, ai.Arounds);
+            Assert.Equal(new[] { 0, 1, 1, 2, 3, 4, 5, 6, 8, 9, 10, 11 }, ai.Arounds.OrderBy(i => i));
+        }
+
+        [Fact]
+        public void BossChangesPhaseOnlyBelowHalfLifeBehindAWarningThenFightsOnToItsDeath()
+        {
+            StartRun(Team(1234, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer));
+            Click("call MainGameplayUI.OnClickGo");
+            Click("call MainGameplayUI.OnClickDebugEvent");
+            Engine.Wait(1f);
+            Click("call DebugGameEventCanvas.ClickFights");
+            // The first world's fights: eight enemies, three hard fights, then its boss.
+            Click("call DebugGameEventCanvas.ClickEntry 11");
+            EnemyView toad = WaitEnemy();
+            Assert.Equal(EnemyType.BossToad, toad.Informations.EnemyType);
+            Func<bool> warning = () => Object.FindObjectsOfType(typeof(Transform)).Any(t => t.name.StartsWith("Phase2"));
+
+            Assert.True(Engine.WaitFor(() => toad.Attackable, 10f));
+            toad.Life = toad.LifeMax * 0.7f;
+            Assert.False(Engine.WaitFor(warning, 6f));
+            Assert.True(toad.Life > toad.LifeMax * 0.5f);
+
+            toad.Life = toad.LifeMax * 0.4f;
+            Assert.True(Engine.WaitFor(warning, 10f));
+            Assert.True(Engine.WaitFor(() => !warning(), 3f));
+            Assert.True(toad.IsAlive);
+
+            toad.Life = 1f;
+            Assert.True(Engine.WaitFor(() => toad == null, 20f));
+            Assert.False(MainGameplay.Instance.IsGameOver);
+        }
+    }
+}
