@@ -400,7 +400,7 @@ public class ChooseAdventureScene : MonoBehaviour
 		int chapterIndex = 0;
 		foreach (var run in AdventureManager.Instance.AdventuresAvailable)
 		{
-			if(PlayerGameplay.Instance.Crowns < AdventureManager.Instance.CrownsWanted[chapterIndex] && !PlayerGameplay.Instance.ChaptersUnlocked.Contains(chapterIndex))
+			if(PlayerGameplay.Instance.Crowns < AdventureManager.Instance.CrownsWanted[chapterIndex])
 				break;
 
 			if(AdventureManager.Instance.AdventuresAvailable[i].RunEffects.Count != 0)
@@ -415,7 +415,7 @@ public class ChooseAdventureScene : MonoBehaviour
 			}
 			++i;
 			// Assumes five adventures per chapter, so adventure 7 belongs to chapter 1; the loop
-			// stops at the first chapter neither bought nor reached by crowns.
+			// stops at the first chapter whose crown target is not met.
 			chapterIndex = i / 5;
 		}
 	}

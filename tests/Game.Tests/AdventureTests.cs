@@ -55,8 +55,8 @@ namespace Game.Tests
             Assert.Equal(50, save.Gems);
             Assert.Equal(new[] { 0, 1 }, save.ChaptersUnlocked.OrderBy(c => c));
             Assert.Equal(Enumerable.Range(0, 8), save.CompositionsUnlocked.OrderBy(c => c));
-            Assert.Contains((int)RunEffectType.NoHeal, save.RunEffectsUnlocked);
-            Assert.Contains((int)RunEffectType.Oneshot, save.RunEffectsUnlocked);
+            Assert.Contains((int)RunEffectType.HarderFight, save.RunEffectsUnlocked);
+            Assert.DoesNotContain((int)RunEffectType.Oneshot, save.RunEffectsUnlocked);
             Assert.Equal(7, save.CurrentAdventure);
         }
 
