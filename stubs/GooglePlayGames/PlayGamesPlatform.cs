@@ -19,11 +19,6 @@ namespace GooglePlayGames
         {
         }
 
-        public bool IsAuthenticated()
-        {
-            return false;
-        }
-
         public void Authenticate(Action<bool> callback)
         {
             callback(false);

@@ -23,10 +23,5 @@ namespace UnityEngine
         {
             m_colors[name] = value;
         }
-
-        public Color GetColor(string name)
-        {
-            return m_colors.TryGetValue(name, out Color value) ? value : Color.clear;
-        }
     }
 }

@@ -28,17 +28,6 @@ namespace UnityEngine
             set { m_gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return m_gameObject.CompareTag(value);
-        }
-
         public Component GetComponent(Type type)
         {
             return m_gameObject.GetComponent(type);
@@ -154,12 +143,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine c in Engine.s_coroutines.Where(c => c.m_owner == this && c.m_root == routine).ToList())
-                c.Stop();
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.s_coroutines.Where(c => c.m_owner == this).ToList())
                 c.Stop();
         }
 

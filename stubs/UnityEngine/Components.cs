@@ -31,7 +31,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class Camera : Behaviour
@@ -62,11 +61,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             m_integers[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return m_integers.TryGetValue(name, out int value) ? value : 0;
         }
     }
 }

@@ -53,8 +53,6 @@ namespace UnityEngine
 
         public static string version = "1.0";
 
-        public static string OpenedURL { get; private set; }
-
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
@@ -62,15 +60,11 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            OpenedURL = url;
             Debug.Log("OpenURL " + url);
         }
 
-        public static bool IsQuitting { get; private set; }
-
         public static void Quit()
         {
-            IsQuitting = true;
             Engine.Quit();
         }
     }

@@ -62,14 +62,7 @@ namespace UnityEngine
             }
         }
 
-        public string tag { get; set; } = "Untagged";
-
         public int layer { get; set; }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
 
         public void SetActive(bool value)
         {

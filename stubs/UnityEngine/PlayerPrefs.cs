@@ -53,10 +53,5 @@ namespace UnityEngine
             Values[key] = value;
             Write();
         }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Values.TryGetValue(key, out object value) ? System.Convert.ToInt32(value) : defaultValue;
-        }
     }
 }

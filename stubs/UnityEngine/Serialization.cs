@@ -65,7 +65,6 @@ namespace UnityEngine
         {
             var clone = new GameObject(source.name);
             clone.m_activeSelf = source.m_activeSelf;
-            clone.tag = source.tag;
             clone.layer = source.layer;
             map[source] = clone;
             map[source.transform] = clone.transform;
