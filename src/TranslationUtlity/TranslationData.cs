@@ -22,11 +22,6 @@ namespace TranslationUtlity
 
         private LanguageTexts m_current;
 
-        public string CurrentLanguage
-        {
-            get { return Current.Code; }
-        }
-
         private LanguageTexts Current
         {
             get { return m_current ?? Languages[0]; }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using Google.Protobuf;
 using UnityEngine;
@@ -19,34 +18,11 @@ namespace Game.Tests
     /// </summary>
     public class EnemyTests
     {
-        static RunSave Team(int seed, params HeroClass[] classes)
-        {
-            var run = new RunSave { RunSeed = seed, WorldDifficulty = 1, ItemsPowerPool = 1 };
-            foreach (HeroClass heroClass in classes)
-            {
-                run.Groups.Add(new RunSave.Types.Group { HeroClass = (int)heroClass, Level = 1 });
-                for (int i = 0; i < 3; i++)
-                {
-                    run.Heroes.Add(new RunSave.Types.Hero { ClassType = (int)heroClass });
-                }
-            }
-            return run;
-        }
-
         /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
         static void StartRun(RunSave run)
         {
-            GameHost.ResetEngine();
-            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            VersionUpdate.Instance = null;
-            UIManager.Instance = null;
-            string slot = Path.Combine(Application.persistentDataPath, "save", "slot0");
-            Directory.CreateDirectory(slot);
-            File.WriteAllBytes(Path.Combine(slot, "runSave.dat"), run.ToByteArray());
-            Application.version = "1.0.4";
-            Example.Scenes.Register();
-            Engine.LoadFirstScene(Example.Scenes.Boot);
-            Assert.True(Engine.WaitFor(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf, 10f));
+            GameHost.Boot(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf,
+                folder => File.WriteAllBytes(Path.Combine(folder, "save", "slot0", "runSave.dat"), run.ToByteArray()));
         }
 
         static void Click(string line)
@@ -71,7 +47,7 @@ namespace Game.Tests
         {
             // On the map of seed 5 the first fight is a bomber bee; the harder-fight effect gives it
             // a layout of magic barriers.
-            RunSave run = Team(5, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer);
+            RunSave run = GameHost.Team(5, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer);
             run.RunEffectIndexes.Add((int)RunEffectType.HarderFight);
             StartRun(run);
             Click("call MainGameplayUI.OnClickGo");
@@ -219,7 +195,7 @@ namespace Game.Tests
         [Fact]
         public void BossChangesPhaseOnlyBelowHalfLifeBehindAWarningThenFightsOnToItsDeath()
         {
-            StartRun(Team(1234, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer));
+            StartRun(GameHost.Team(1234, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer));
             Click("call MainGameplayUI.OnClickGo");
             Click("call MainGameplayUI.OnClickDebugEvent");
             Engine.Wait(1f);

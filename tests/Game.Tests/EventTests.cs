@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using Google.Protobuf;
 using UnityEngine;
@@ -97,14 +96,8 @@ namespace Game.Tests
         /// <summary>The host's boot and scenes in this process, resuming the run of the save, up to the map.</summary>
         static void StartInProcess(int seed, int node, Action<RunSave> run = null)
         {
-            GameHost.ResetEngine();
-            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            VersionUpdate.Instance = null;
-            WriteSaves(Application.persistentDataPath, seed, node, run, null);
-            Application.version = "1.0.4";
-            Example.Scenes.Register();
-            Engine.LoadFirstScene(Example.Scenes.Boot);
-            Assert.True(Engine.WaitFor(() => UnityEngine.Object.FindObjectOfType<LocationNodeTarget>() != null, 10f));
+            GameHost.Boot(() => UnityEngine.Object.FindObjectOfType<LocationNodeTarget>() != null,
+                folder => WriteSaves(folder, seed, node, run, null));
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using Google.Protobuf;
 using UnityEngine;
@@ -41,21 +40,6 @@ namespace Game.Tests
             File.WriteAllBytes(Path.Combine(Slot(folder), "runSave.dat"), run.ToByteArray());
             File.WriteAllBytes(Path.Combine(Slot(folder), "globalSave.dat"), (global ?? new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue }).ToByteArray());
             return folder;
-        }
-
-        /// <summary>A run of the first world on the map of that seed: three heroes per class, of a seasoned level.</summary>
-        static RunSave Team(int seed, params HeroClass[] classes)
-        {
-            var run = new RunSave { RunSeed = seed, WorldDifficulty = 1, ItemsPowerPool = 1 };
-            foreach (HeroClass heroClass in classes)
-            {
-                run.Groups.Add(new RunSave.Types.Group { HeroClass = (int)heroClass, Level = 6 });
-                for (int i = 0; i < 3; i++)
-                {
-                    run.Heroes.Add(new RunSave.Types.Hero { ClassType = (int)heroClass });
-                }
-            }
-            return run;
         }
 
         /// <summary>The map of the first world that a run of this seed crosses, made by the game's generator.</summary>
@@ -133,23 +117,14 @@ namespace Game.Tests
         static RunSave BeforeBoss(out int target)
         {
             GameHistoryData map = Map(1234);
-            return Before(map, map.Generator.BossNode, Team(1234, HeroClass.Warrior, HeroClass.Archer, HeroClass.Healer), out target);
+            return Before(map, map.Generator.BossNode, GameHost.Team(1234, 6, HeroClass.Warrior, HeroClass.Archer, HeroClass.Healer), out target);
         }
 
         /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
         static void StartRun(RunSave run)
         {
-            GameHost.ResetEngine();
-            // A new process starts with the statics that outlive a scene at their first values.
-            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            VersionUpdate.Instance = null;
-            UIManager.Instance = null;
-            Directory.CreateDirectory(Slot(Application.persistentDataPath));
-            File.WriteAllBytes(Path.Combine(Slot(Application.persistentDataPath), "runSave.dat"), run.ToByteArray());
-            Application.version = "1.0.4";
-            Example.Scenes.Register();
-            Engine.LoadFirstScene(Example.Scenes.Boot);
-            Assert.True(Engine.WaitFor(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf, 10f));
+            GameHost.Boot(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf,
+                folder => File.WriteAllBytes(Path.Combine(Slot(folder), "runSave.dat"), run.ToByteArray()));
         }
 
         static void Click(string line)
@@ -256,7 +231,7 @@ namespace Game.Tests
         public void DoubleFightRecordsAHardEncounterAndGivesAnItemOrMoreGold()
         {
             int seed = Seed(n => n.Type == LocationNode.NodeType.DoubleFight, out GameHistoryData map, out LocationNode fight);
-            string folder = Saved(Before(map, fight, Team(seed, HeroClass.Warrior, HeroClass.Archer, HeroClass.FireMagician), out int target));
+            string folder = Saved(Before(map, fight, GameHost.Team(seed, 6, HeroClass.Warrior, HeroClass.Archer, HeroClass.FireMagician), out int target));
 
             string output = GameHost.Run(folder, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 55",
                 "call CanvasItemFound.OnClickClose", "wait 3");
@@ -276,7 +251,7 @@ namespace Game.Tests
         public void ChoiceFightsGoOnOrStopAsChosen()
         {
             int seed = Seed(n => IsEvent(n, GameEventType.TwoFightInARow) && n.NextNodes.Exists(IsFight), out GameHistoryData map, out LocationNode twoFights);
-            RunSave before = Before(map, twoFights, Team(seed, RangedTeam), out int target);
+            RunSave before = Before(map, twoFights, GameHost.Team(seed, 6, RangedTeam), out int target);
 
             string fightOn = Saved(before);
             GameHost.Run(fightOn, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
@@ -302,7 +277,7 @@ namespace Game.Tests
             Assert.True(Run(nextFight).Heroes.Sum(h => h.Life) < Run(retreat).Heroes.Sum(h => h.Life));
 
             seed = Seed(n => IsEvent(n, GameEventType.DontKillMonster), out map, out LocationNode guardian);
-            before = Before(map, guardian, Team(seed, RangedTeam), out target);
+            before = Before(map, guardian, GameHost.Team(seed, 6, RangedTeam), out target);
 
             string spare = Saved(before);
             GameHost.Run(spare, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 20",
@@ -322,7 +297,7 @@ namespace Game.Tests
         [Fact]
         public void FightLostByEveryGroupEndsTheRunInGameOver()
         {
-            RunSave run = Team(1234, HeroClass.Healer);
+            RunSave run = GameHost.Team(1234, 6, HeroClass.Healer);
             foreach (RunSave.Types.Hero hero in run.Heroes)
             {
                 hero.Life = 1;
@@ -341,7 +316,7 @@ namespace Game.Tests
         [Fact]
         public void DebugEventPlaysAnyFightOfTheWorldsAgainAndAgain()
         {
-            string folder = Saved(Team(1234, RangedTeam));
+            string folder = Saved(GameHost.Team(1234, 6, RangedTeam));
 
             string output = GameHost.Run(folder, "wait 3", "call MainGameplayUI.OnClickGo", "call MainGameplayUI.OnClickDebugEvent", "wait 1",
                 "call DebugGameEventCanvas.ClickFights", "call DebugGameEventCanvas.ClickEntry 0", "wait 20",
@@ -356,7 +331,7 @@ namespace Game.Tests
         public void GroupIsSelectedMovedBySwipesCastsItsSpellAndStrikesFromTheFrontRow()
         {
             int seed = SeedFirstFightingGobelins();
-            StartRun(Team(seed, HeroClass.Warrior));
+            StartRun(GameHost.Team(seed, 6, HeroClass.Warrior));
             Click("call MainGameplayUI.OnClickGo");
             Click("call LocationNodeTarget.OnClick");
             EnemyView enemy = null;
@@ -399,7 +374,7 @@ namespace Game.Tests
         public void ClassSpellsRecruitGiveManaAndHealEveryGroup()
         {
             int seed = SeedFirstFightingGobelins();
-            RunSave run = Team(seed, HeroClass.Peasant, HeroClass.ManaHealer, HeroClass.Healer);
+            RunSave run = GameHost.Team(seed, 6, HeroClass.Peasant, HeroClass.ManaHealer, HeroClass.Healer);
             run.Heroes.RemoveAt(0);
             foreach (RunSave.Types.Hero hero in run.Heroes)
             {

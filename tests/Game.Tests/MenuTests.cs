@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using Google.Protobuf;
 using HowToPlay;
@@ -38,18 +37,13 @@ namespace Game.Tests
         /// <summary>The host's boot and scenes, run in this process on a fresh engine, up to the menu.</summary>
         static void StartGame(GlobalSave save)
         {
-            GameHost.ResetEngine();
-            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            VersionUpdate.Instance = null;
-            UIManager.Instance = null;
-            if (save != null)
+            GameHost.Boot(() => Object.FindObjectOfType<MainMenuScene>() != null, folder =>
             {
-                WriteSave(Application.persistentDataPath, save);
-            }
-            Application.version = "1.0.4";
-            Example.Scenes.Register();
-            Engine.LoadFirstScene(Example.Scenes.Boot);
-            Assert.True(Engine.WaitFor(() => Object.FindObjectOfType<MainMenuScene>() != null, 10f));
+                if (save != null)
+                {
+                    WriteSave(folder, save);
+                }
+            });
             Engine.Frame();
         }
 

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using Google.Protobuf;
 using UnityEngine;
@@ -19,18 +18,8 @@ namespace Game.Tests
         /// <summary>The host's boot and scenes, run in this process on a fresh engine from the given save.</summary>
         static void StartGame(GlobalSave save)
         {
-            GameHost.ResetEngine();
-            // A new process starts with the statics that outlive a scene at their first values.
-            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            VersionUpdate.Instance = null;
-            UIManager.Instance = null;
-            string slot = Path.Combine(Application.persistentDataPath, "save", "slot0");
-            Directory.CreateDirectory(slot);
-            File.WriteAllBytes(Path.Combine(slot, "globalSave.dat"), save.ToByteArray());
-            Application.version = "1.0.4";
-            Example.Scenes.Register();
-            Engine.LoadFirstScene(Example.Scenes.Boot);
-            Assert.True(Engine.WaitFor(() => Object.FindObjectOfType<MainMenuScene>() != null, 10f));
+            GameHost.Boot(() => Object.FindObjectOfType<MainMenuScene>() != null,
+                folder => File.WriteAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat"), save.ToByteArray()));
             Engine.Frame();
         }
 

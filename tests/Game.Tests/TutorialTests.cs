@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using Google.Protobuf;
 using UnityEngine;
@@ -75,14 +74,7 @@ namespace Game.Tests
         [Fact]
         public void FirstRunTeachesTheMoveThenPausesTheScriptedFightForEachHintAndItsVictoryAdvancesTheStep()
         {
-            GameHost.ResetEngine();
-            typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            VersionUpdate.Instance = null;
-            UIManager.Instance = null;
-            Application.version = "1.0.4";
-            Example.Scenes.Register();
-            Engine.LoadFirstScene(Example.Scenes.Boot);
-            Assert.True(Engine.WaitFor(() => Object.FindObjectOfType<GameStartScreen>() != null, 10f));
+            GameHost.Boot(() => Object.FindObjectOfType<GameStartScreen>() != null);
             Engine.Wait(1f);
             Click("call GameStartScreen.NextPhase");
             Engine.Wait(1f);

@@ -14,11 +14,6 @@ namespace Assets.Scripts.Gameplay.Data.BoardItems
 
         bool m_pressed;
 
-        public bool Pressed
-        {
-            get { return m_pressed; }
-        }
-
         public override void OnEnter(HeroGroupView group)
         {
             SetPressed(true);
