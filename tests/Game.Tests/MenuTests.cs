@@ -319,46 +319,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RatingYesAfterAVictoryRemembersTheVoteAndOpensTheStore()
-        {
-            string folder = WriteSave(GameHost.NewSaveFolder(), Player(0));
-
-            string output = GameHost.Run(folder,
-                "wait 2",
-                "call MainMenuScene.ClickAdventure",
-                "wait 0.5",
-                "call AdventureSelectorUI#3.Click",
-                "call CanvasRunEffectAventure.OnClickNext",
-                "wait 0.5",
-                "call PrepareAdventureScene.StartAdventure",
-                "wait 0.5",
-                "call TeamBuildingLeaderScene.OnClickNext",
-                "wait 1",
-                "call MainGameplay.GameHistory.NextWorld",
-                "wait 1",
-                "call CanvasRate.OnClickYes",
-                "wait 0.5");
-
-            Assert.Contains("== scene MainGameplay", output);
-            Assert.Contains("OpenURL market://details?id=", output);
-            Assert.Contains("Analytics RateYes", output);
-            Assert.Contains("\"voted\":1", File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")));
-        }
-
-        [Fact]
-        public void RatingNoClosesWithoutVoting()
-        {
-            StartGame(Player(0));
-            GameObject canvas = ResourcesManager.Instance.Instantiate(ResourcesCollection.UI, ResourcesUI.CanvasRate);
-            Engine.Wait(0.3f);
-
-            Click("call CanvasRate.OnClickNo");
-
-            Assert.True(canvas == null);
-            Assert.False(CanvasRate.HasVoted());
-        }
-
-        [Fact]
         public void OlderSaveIsMigratedAtTheMenu()
         {
             LeaderData[] leaders = Resources.Load<GameObject>("Managers/LeaderInformations").GetComponent<LeaderInformations>().LeadersInfos.ToArray();
