@@ -1,6 +1,8 @@
-// The scenes that the game loads, built as the engine would load them: each builder makes the
-// scene's root objects and sets only the fields that the scene holds and a job needs; the rest are
-// blank placeholders.
+// The scenes that the game loads, built as the engine would load them: the boot scene here, the
+// others from Scenes/<Name>.json (their root objects and only the fields that the scene holds and
+// a job needs); the rest are blank placeholders.
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -24,7 +26,7 @@ namespace Example
             Engine.RegisterScene(Boot, BuildBoot);
             foreach (string name in new[] { "MainMenu", "ChooseAdventure", "PrepareAdventure", "TeamBuilding", "TeamBuildingLeader", "TeamsShop", "MainGameplay" })
             {
-                Engine.RegisterScene(name, () => Object.Instantiate(Resources.Load<GameObject>("Scenes/" + name)));
+                Engine.RegisterScene(name, () => UnityEngine.Object.Instantiate(Resources.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Scenes", name + ".json"))));
             }
         }
 
