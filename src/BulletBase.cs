@@ -42,15 +42,8 @@ public class BulletBase : MonoBehaviour
         if (m_destroyed)
             return;
 
-        if (LifeTime > 0f)
-        {
-            LifeTime -= Time.deltaTime;
-            if (LifeTime <= 0f)
-            {
-                DestroyBullet();
-                return;
-            }
-        }
+        if (Expired())
+            return;
 
         Move();
         if (StoppedByRocks && TouchesRock())
@@ -60,6 +53,21 @@ public class BulletBase : MonoBehaviour
         }
         if (!m_destroyed)
             HitHeroes();
+    }
+
+    /// <summary>
+    /// Counts the life time down, if the bullet has one; true once it ran out and the bullet is
+    /// destroyed.
+    /// </summary>
+    protected bool Expired()
+    {
+        if (LifeTime <= 0f)
+            return false;
+        LifeTime -= Time.deltaTime;
+        if (LifeTime > 0f)
+            return false;
+        DestroyBullet();
+        return true;
     }
 
     bool TouchesRock()

@@ -25,15 +25,8 @@ public class BulletHead : Bullet
         if (m_destroyed || !m_moving)
             return;
 
-        if (LifeTime > 0f)
-        {
-            LifeTime -= Time.deltaTime;
-            if (LifeTime <= 0f)
-            {
-                DestroyBullet();
-                return;
-            }
-        }
+        if (Expired())
+            return;
 
         if (m_biteTimer > 0f)
         {
