@@ -1,7 +1,6 @@
-// Stand-in for the FMOD sound engine's Unity integration: plays nothing, and remembers each event
-// that was asked for and whether it is still playing.
+// Stand-in for the FMOD sound engine's Unity integration: plays nothing, and remembers whether each
+// event is still playing.
 using System;
-using System.Collections.Generic;
 
 namespace FMODUnity
 {
@@ -12,16 +11,9 @@ namespace FMODUnity
 
     public static class RuntimeManager
     {
-        internal static readonly List<FMOD.Studio.EventState> s_events = new List<FMOD.Studio.EventState>();
-
-        /// <summary>The paths of the events started so far, oldest first.</summary>
-        public static List<string> Played { get; } = new List<string>();
-
         public static FMOD.Studio.EventInstance CreateInstance(string path)
         {
-            var state = new FMOD.Studio.EventState { Path = path };
-            s_events.Add(state);
-            return new FMOD.Studio.EventInstance(state);
+            return new FMOD.Studio.EventInstance(new FMOD.Studio.EventState());
         }
     }
 }
@@ -36,7 +28,6 @@ namespace FMOD.Studio
 
     internal sealed class EventState
     {
-        public string Path;
         public bool Playing;
         public float Volume = 1f;
     }
@@ -55,11 +46,6 @@ namespace FMOD.Studio
             get { return m_state != null && m_state.Playing; }
         }
 
-        public string path
-        {
-            get { return m_state?.Path; }
-        }
-
         public void setVolume(float volume)
         {
             if (m_state != null)
@@ -68,10 +54,8 @@ namespace FMOD.Studio
 
         public void start()
         {
-            if (m_state == null)
-                return;
-            m_state.Playing = true;
-            FMODUnity.RuntimeManager.Played.Add(m_state.Path);
+            if (m_state != null)
+                m_state.Playing = true;
         }
 
         public void stop(STOP_MODE mode)

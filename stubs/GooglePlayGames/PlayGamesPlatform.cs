@@ -35,8 +35,6 @@ namespace GooglePlayGames.BasicApi
 
     public enum CommonStatusCodes
     {
-        Success = 0,
-        SignInRequired = 4,
     }
 
     public class PlayerStats
@@ -49,17 +47,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SavedGameRequestStatus
     {
         Success = 1,
-        TimeoutError = -1,
-        InternalError = -2,
         AuthenticationError = -3,
-        BadInputError = -4,
     }
 
     public enum ConflictResolutionStrategy
     {
         UseLongestPlaytime,
-        UseOriginal,
-        UseUnmerged,
     }
 
     public interface ISavedGameMetadata
