@@ -48,11 +48,8 @@ public class BulletAreaCase : BulletBase
         {
             SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_gen_Enemy_bomb_explode_01");
             GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosion);
-            if (explosion != null)
-            {
-                explosion.transform.position = m_destination.transform.position;
-                Destroy(explosion, 1f);
-            }
+            explosion.transform.position = m_destination.transform.position;
+            Destroy(explosion, 1f);
             BaseGameEvent.ShakeCameraLittle(0.2f);
         }
 

@@ -15,10 +15,7 @@ public class BulletAssassinAttack : Bullet
     {
         base.OnHitUnit(unit);
         GameObject slash = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.Slash);
-        if (slash != null)
-        {
-            slash.transform.position = unit.transform.position;
-            Destroy(slash, 0.5f);
-        }
+        slash.transform.position = unit.transform.position;
+        Destroy(slash, 0.5f);
     }
 }

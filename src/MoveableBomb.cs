@@ -64,11 +64,8 @@ public class MoveableBomb : MoveableBoardItem
         {
             SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_gen_Enemy_bomb_explode_01");
             GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosion);
-            if (explosion != null)
-            {
-                explosion.transform.position = boardCase.transform.position;
-                Destroy(explosion, 1f);
-            }
+            explosion.transform.position = boardCase.transform.position;
+            Destroy(explosion, 1f);
             BaseGameEvent.ShakeCameraLittle(0.2f);
 
             HeroGroupView group = boardCase.CurrentGroup;

@@ -53,11 +53,8 @@ public class RockBoardItem : MoveableBoardItem
     {
         RemoveFromCase();
         GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosionMedium);
-        if (explosion != null)
-        {
-            explosion.transform.position = transform.position;
-            Destroy(explosion, 1f);
-        }
+        explosion.transform.position = transform.position;
+        Destroy(explosion, 1f);
         SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_mob_gen_Enemy_rockBreak_01");
         Destroy(gameObject);
     }
