@@ -46,11 +46,7 @@ public class BulletAreaCase : BulletBase
         }
         else
         {
-            SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_gen_Enemy_bomb_explode_01");
-            GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosion);
-            explosion.transform.position = m_destination.transform.position;
-            Destroy(explosion, 1f);
-            BaseGameEvent.ShakeCameraLittle(0.2f);
+            MoveableBomb.PlayExplosion(m_destination);
         }
 
         DestroyBullet();

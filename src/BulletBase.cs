@@ -96,6 +96,23 @@ public class BulletBase : MonoBehaviour
     }
 
     /// <summary>
+    /// True when the hero is under the projectile, was not hit by it yet and cannot avoid it.
+    /// </summary>
+    protected bool Touches(HeroView unit)
+    {
+        if (unit == null || m_unitsHit.Contains(unit))
+            return false;
+
+        HeroGroupView group = unit.GetGroup();
+        if (group == null || group.CanAvoidAttack)
+            return false;
+
+        Vector3 distance = transform.position - unit.transform.position;
+        distance.z = 0f;
+        return distance.sqrMagnitude <= HitRadius * HitRadius;
+    }
+
+    /// <summary>
     /// Hits every hero under the projectile that was not hit yet. Returns true when something was
     /// touched.
     /// </summary>
@@ -104,22 +121,13 @@ public class BulletBase : MonoBehaviour
         bool touched = false;
         foreach (HeroView unit in new List<HeroView>(MainGameplay.Instance.PlayerUnits))
         {
-            if (unit == null || m_unitsHit.Contains(unit))
-                continue;
-
-            HeroGroupView group = unit.GetGroup();
-            if (group == null || group.CanAvoidAttack)
-                continue;
-
-            Vector3 distance = transform.position - unit.transform.position;
-            distance.z = 0f;
-            if (distance.sqrMagnitude > HitRadius * HitRadius)
+            if (!Touches(unit))
                 continue;
 
             touched = true;
             m_unitsHit.Add(unit);
 
-            BoardCase boardCase = group.GetCase();
+            BoardCase boardCase = unit.GetGroup().GetCase();
             if (boardCase != null && !boardCase.CanDamage(Damage))
             {
                 DestroyBullet();

@@ -51,16 +51,7 @@ public class BulletHead : Bullet
     {
         foreach (HeroView unit in MainGameplay.Instance.PlayerUnits)
         {
-            if (unit == null || m_unitsHit.Contains(unit))
-                continue;
-
-            HeroGroupView group = unit.GetGroup();
-            if (group == null || group.CanAvoidAttack)
-                continue;
-
-            Vector3 distance = transform.position - unit.transform.position;
-            distance.z = 0f;
-            if (distance.sqrMagnitude <= HitRadius * HitRadius)
+            if (Touches(unit))
                 return true;
         }
         return false;

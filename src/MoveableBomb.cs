@@ -62,11 +62,7 @@ public class MoveableBomb : MoveableBoardItem
 
         if (boardCase != null)
         {
-            SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_gen_Enemy_bomb_explode_01");
-            GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosion);
-            explosion.transform.position = boardCase.transform.position;
-            Destroy(explosion, 1f);
-            BaseGameEvent.ShakeCameraLittle(0.2f);
+            PlayExplosion(boardCase);
 
             HeroGroupView group = boardCase.CurrentGroup;
             if (group != null && !group.CanAvoidAttack && boardCase.CanDamage(Damage))
@@ -81,6 +77,18 @@ public class MoveableBomb : MoveableBoardItem
         if (OnDestroy != null)
             OnDestroy(this);
         Destroy(gameObject);
+    }
+
+    /// <summary>
+    /// A bomb's blast on the case, as seen and heard; it hurts no one.
+    /// </summary>
+    public static void PlayExplosion(BoardCase boardCase)
+    {
+        SoundsManager.PlaySound("event:/SFX/Enemy/mob_gen/SFX_gen_Enemy_bomb_explode_01");
+        GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.CaseExplosion);
+        explosion.transform.position = boardCase.transform.position;
+        Destroy(explosion, 1f);
+        BaseGameEvent.ShakeCameraLittle(0.2f);
     }
 
     protected virtual void OnExploded(BoardCase boardCase)
