@@ -22,16 +22,6 @@ namespace Game.Tests
             return folder;
         }
 
-        static GlobalSave Global(string folder)
-        {
-            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat")));
-        }
-
-        static RunSave Run(string folder)
-        {
-            return RunSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "runSave.dat")));
-        }
-
         static readonly string[] ToAdventure2Run =
         {
             "wait 3", "call MainMenuScene.ClickAdventure", "wait 1",
@@ -51,7 +41,7 @@ namespace Game.Tests
 
             Assert.Contains("Analytics UnlockChapter 1, 450, 3", output);
             Assert.Contains("== scene PrepareAdventure", output);
-            GlobalSave save = Global(folder);
+            GlobalSave save = GameHost.GlobalOf(folder);
             Assert.Equal(50, save.Gems);
             Assert.Equal(new[] { 0, 1 }, save.ChaptersUnlocked.OrderBy(c => c));
             Assert.Equal(Enumerable.Range(0, 8), save.CompositionsUnlocked.OrderBy(c => c));
@@ -68,16 +58,16 @@ namespace Game.Tests
                 "call ChooseAdventureScene.NextPage", "call ChooseAdventureScene.OnClickBuyChapter", "wait 1",
                 "call ChooseAdventureScene.PreviousPage", "call AdventureSelectorUI#2.Click", "wait 1");
             Assert.DoesNotContain("Analytics UnlockChapter", output);
-            Assert.Equal(499, Global(poor).Gems);
-            Assert.DoesNotContain(1, Global(poor).ChaptersUnlocked);
-            Assert.DoesNotContain(4, Global(poor).CompositionsUnlocked);
+            Assert.Equal(499, GameHost.GlobalOf(poor).Gems);
+            Assert.DoesNotContain(1, GameHost.GlobalOf(poor).ChaptersUnlocked);
+            Assert.DoesNotContain(4, GameHost.GlobalOf(poor).CompositionsUnlocked);
 
             string crowned = Player(s => s.Crowns = 6);
             GameHost.Run(crowned, "wait 3", "call MainMenuScene.ClickAdventure", "wait 1",
                 "call ChooseAdventureScene.NextPage", "call AdventureSelectorUI#2.Click", "wait 1");
-            Assert.Contains(1, Global(crowned).ChaptersUnlocked);
-            Assert.Contains(4, Global(crowned).CompositionsUnlocked);
-            Assert.Equal(0, Global(crowned).Gems);
+            Assert.Contains(1, GameHost.GlobalOf(crowned).ChaptersUnlocked);
+            Assert.Contains(4, GameHost.GlobalOf(crowned).CompositionsUnlocked);
+            Assert.Equal(0, GameHost.GlobalOf(crowned).Gems);
         }
 
         [Fact]
@@ -91,7 +81,7 @@ namespace Game.Tests
             Assert.Contains("== scene MainGameplay", output);
             Assert.DoesNotContain("== scene PrepareAdventure", output);
             Assert.DoesNotContain("Exception", output);
-            Assert.Equal(1, Global(folder).CurrentAdventure);
+            Assert.Equal(1, GameHost.GlobalOf(folder).CurrentAdventure);
 
             folder = Player(s => s.Crowns = 1);
             output = GameHost.Run(folder, "wait 3", "call MainMenuScene.ClickAdventure", "wait 1",
@@ -99,7 +89,7 @@ namespace Game.Tests
                 "call CompositionUI#2.Click", "call TeamBuildingScene.OnClickNext", "wait 1",
                 "call PrepareAdventureScene.StartAdventure", "wait 1", "call TeamBuildingLeaderScene.OnClickNext", "wait 1");
             Assert.Contains("== scene TeamBuilding", output);
-            RunSave run = Run(folder);
+            RunSave run = GameHost.RunOf(folder);
             Assert.Equal(new[] { HeroClass.Warrior, HeroClass.FireMagician, HeroClass.Healer }, run.Groups.Select(g => (HeroClass)g.HeroClass));
             Assert.Equal(new[] { (int)RunEffectType.HarderFight }, run.RunEffectIndexes.ToArray());
         }
@@ -114,7 +104,7 @@ namespace Game.Tests
                 "call RunEffectDescriptionUI#2.OnClick", "call CanvasRunEffectSelection.OnClickNext",
                 "call TeamBuildingScene.OnClickNext", "wait 1", "call TeamBuildingLeaderScene.OnClickNext", "wait 1");
 
-            Assert.Equal(new[] { (int)RunEffectType.TripleGold, (int)RunEffectType.HarderFight }, Run(folder).RunEffectIndexes.ToArray());
+            Assert.Equal(new[] { (int)RunEffectType.TripleGold, (int)RunEffectType.HarderFight }, GameHost.RunOf(folder).RunEffectIndexes.ToArray());
         }
 
         [Fact]
@@ -166,7 +156,7 @@ namespace Game.Tests
                 "call TeamBuildingLeaderScene.OnClickNext", "wait 1");
 
             Assert.Contains("== scene MainGameplay", output);
-            RunSave run = Run(folder);
+            RunSave run = GameHost.RunOf(folder);
             Assert.Equal(new[] { HeroClass.Warrior, HeroClass.Archer, HeroClass.FireMagician }, run.Groups.Select(g => (HeroClass)g.HeroClass));
             Assert.Equal("Sir Gauvin", Assert.Single(run.Leaders).Name);
             Assert.Equal(0, run.WorldIndex);
@@ -180,7 +170,7 @@ namespace Game.Tests
                 "call AdventureSelectorUI#2.Click", "wait 1", "call PrepareAdventureScene.StartAdventure", "wait 1",
                 "call TeamBuildingLeaderScene.OnClickLeader 0", "call TeamBuildingLeaderScene.OnClickNext", "wait 1");
             Assert.Contains("== scene MainGameplay", output);
-            Assert.Empty(Run(folder).Leaders);
+            Assert.Empty(GameHost.RunOf(folder).Leaders);
 
             output = GameHost.Run(Player(), "wait 3", "call MainMenuScene.OnClickClassicMenu", "call MainMenuScene.OnClickClassicDaily", "wait 0.5",
                 "call CanvasRunEffectAventure.OnClickNext", "wait 1", "call TeamBuildingScene.OnClickNext", "wait 1",
@@ -202,7 +192,7 @@ namespace Game.Tests
                 "call MainGameplay.GameHistory.NextWorld", "wait 3",
             }).ToArray());
 
-            GlobalSave save = Global(folder);
+            GlobalSave save = GameHost.GlobalOf(folder);
             AdventureState state = save.Adventures.Single(a => a.LevelIndex == 2);
             Assert.Equal(new[] { AchievementCompletion.Done, AchievementCompletion.Fail, AchievementCompletion.Done },
                 state.Achievements.Select(a => (AchievementCompletion)a.CompletionState));

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using com.pelnerix.dts;
-using Google.Protobuf;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -18,13 +16,6 @@ namespace Game.Tests
     /// </summary>
     public class EnemyTests
     {
-        /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
-        static void StartRun(RunSave run)
-        {
-            GameHost.Boot(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf,
-                folder => File.WriteAllBytes(Path.Combine(folder, "save", "slot0", "runSave.dat"), run.ToByteArray()));
-        }
-
         static void Click(string line)
         {
             Example.Clicks.Run(line);
@@ -49,7 +40,7 @@ namespace Game.Tests
             // a layout of magic barriers.
             RunSave run = GameHost.Team(5, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer);
             run.RunEffectIndexes.Add((int)RunEffectType.HarderFight);
-            StartRun(run);
+            GameHost.StartRun(run);
             Click("call MainGameplayUI.OnClickGo");
             Click("call LocationNodeTarget.OnClick");
             EnemyView bee = WaitEnemy();
@@ -195,7 +186,7 @@ namespace Game.Tests
         [Fact]
         public void BossChangesPhaseOnlyBelowHalfLifeBehindAWarningThenFightsOnToItsDeath()
         {
-            StartRun(GameHost.Team(1234, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer));
+            GameHost.StartRun(GameHost.Team(1234, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer));
             Click("call MainGameplayUI.OnClickGo");
             Click("call MainGameplayUI.OnClickDebugEvent");
             Engine.Wait(1f);

@@ -55,16 +55,6 @@ namespace Game.Tests
             File.WriteAllBytes(Path.Combine(slot, "runSave.dat"), runSave.ToByteArray());
         }
 
-        static RunSave RunOf(string folder)
-        {
-            return RunSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "runSave.dat")));
-        }
-
-        static GlobalSave GlobalOf(string folder)
-        {
-            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat")));
-        }
-
         static string Play(string folder, params string[] clicks)
         {
             string output = GameHost.Run(folder, new[] { "wait 3" }.Concat(clicks).ToArray());
@@ -107,7 +97,7 @@ namespace Game.Tests
             string output = Play(accepted, new[] { "call LocationNodeTarget.OnClick", "wait 2", "call CanvasEvent.ClickChoice 0" }
                 .Concat(ArchersBackAndForth(10)).Concat(new[] { "wait 8" }).ToArray());
             Assert.Contains("ChooseEvent , 0, Gather the coins", output);
-            RunSave save = RunOf(accepted);
+            RunSave save = GameHost.RunOf(accepted);
             Assert.Equal(5, save.NodeIndex);
             Assert.True(save.Gold > 50, "no coin picked up: " + save.Gold);
 
@@ -118,7 +108,7 @@ namespace Game.Tests
                 r.Heroes.Add(new Hero { ClassType = (int)HeroClass.Archer, Life = 10 });
             });
             Play(refused, "call LocationNodeTarget.OnClick", "wait 2", "call CanvasEvent.ClickChoice 1", "wait 1");
-            save = RunOf(refused);
+            save = GameHost.RunOf(refused);
             Assert.Equal(5, save.NodeIndex);
             Assert.Equal(50, save.Gold);
             Assert.Equal(35, Life(save, HeroClass.Warrior));
@@ -142,7 +132,7 @@ namespace Game.Tests
             string easyRefused = Resume(87, 2);
             string output = Play(easyRefused, "call LocationNodeTarget#2.OnClick", "wait 2", "call CanvasEvent.ClickChoice 1", "wait 1");
             Assert.Contains("ChooseEvent , 1, Take the other road", output);
-            RunSave save = RunOf(easyRefused);
+            RunSave save = GameHost.RunOf(easyRefused);
             Assert.Equal(5, save.NodeIndex);
             Assert.Equal(60 * 2 + 35 * 4, save.Heroes.Sum(h => h.Life));
         }
@@ -153,7 +143,7 @@ namespace Game.Tests
             string traveller = Resume(2, 1);
             string output = Play(traveller, "call LocationNodeTarget.OnClick", "wait 2", "call CanvasEvent.ClickChoice 0", "wait 2");
             Assert.Contains("ChooseEvent Assets.Scripts.GameEvent.SimpleGameEvent, 0, Pay for his care", output);
-            RunSave save = RunOf(traveller);
+            RunSave save = GameHost.RunOf(traveller);
             Assert.Equal(4, save.NodeIndex);
             Assert.Equal(35, save.Gold);
             Assert.Equal(7, save.Heroes.Count);
@@ -161,7 +151,7 @@ namespace Game.Tests
             string crossroads = Resume(30, 1);
             Play(crossroads, "call LocationNodeTarget#2.OnClick", "wait 2", "call CanvasEvent.ClickChoice 2", "wait 2",
                 "call CanvasItemFound.OnClickClose", "wait 1");
-            save = RunOf(crossroads);
+            save = GameHost.RunOf(crossroads);
             Assert.Equal(4, save.NodeIndex);
             Assert.Contains(16, save.Groups.SelectMany(g => g.Items));
             Assert.True(save.Heroes.Sum(h => h.Life) < 60 * 2 + 35 * 4);
@@ -178,7 +168,7 @@ namespace Game.Tests
 
             string camp = Resume(1, 1);
             Play(camp, "call LocationNodeTarget.OnClick", "wait 2", "call CanvasEvent.ClickChoice 0", "wait 2");
-            RunSave save = RunOf(camp);
+            RunSave save = GameHost.RunOf(camp);
             Assert.Contains(save.Groups, g => g.HeroClass == (int)HeroClass.Peasant);
             Assert.Contains(save.Heroes, h => h.ClassType == (int)HeroClass.Peasant && h.Life > 0);
         }
@@ -189,18 +179,18 @@ namespace Game.Tests
             string upgrade = Resume(2, 8, r => r.Groups[0].Items.Add(1));
             string output = Play(upgrade, "call LocationNodeTarget.OnClick", "wait 1", "call CanvasChooseBenediction.OnClickUpgradeItem", "wait 2");
             Assert.Contains("ChooseFountain ItemUpgrade", output);
-            Assert.Equal(new[] { 3 }, RunOf(upgrade).Groups[0].Items);
+            Assert.Equal(new[] { 3 }, GameHost.RunOf(upgrade).Groups[0].Items);
 
             string recruit = Resume(2, 8);
             Play(recruit, "call LocationNodeTarget.OnClick", "wait 1", "call CanvasChooseBenediction.OnClickRecruitHero", "wait 2");
-            RunSave save = RunOf(recruit);
+            RunSave save = GameHost.RunOf(recruit);
             Assert.Equal(7, save.Heroes.Count);
             Assert.All(save.Heroes, h => Assert.True(h.Life > 1));
 
             string blessing = Resume(2, 8);
             output = Play(blessing, "call LocationNodeTarget.OnClick", "wait 1", "call CanvasChooseBenediction.OnClickBlessing", "wait 2");
             Assert.Contains("ChooseFountain GetBlessing", output);
-            save = RunOf(blessing);
+            save = GameHost.RunOf(blessing);
             Assert.NotEqual(0, save.CurrentBenediction);
             Assert.Equal(5, save.CurrentBenedictionTurnRemaining);
         }
@@ -210,12 +200,12 @@ namespace Game.Tests
         {
             string blessed = Resume(2, 8, r => { r.CurrentBenediction = (int)EventSpecialEffectType.BenedictionMoreGold; r.CurrentBenedictionTurnRemaining = 2; });
             Play(blessed, "call LocationNodeTarget.OnClick", "wait 1", "call CanvasChooseBenediction.OnClickBlessing", "wait 2");
-            Assert.Equal(7, RunOf(blessed).CurrentBenedictionTurnRemaining);
+            Assert.Equal(7, GameHost.RunOf(blessed).CurrentBenedictionTurnRemaining);
 
             string cursed = Resume(2, 8, r => { r.CurrentBenediction = (int)EventSpecialEffectType.MaledictionNoGold; r.CurrentBenedictionTurnRemaining = 2; });
             string output = Play(cursed, "call LocationNodeTarget.OnClick", "wait 1", "call CanvasChooseBenediction.OnClickBlessing", "wait 2");
             Assert.Contains("ChooseFountain RemoveCurse", output);
-            Assert.Equal(0, RunOf(cursed).CurrentBenediction);
+            Assert.Equal(0, GameHost.RunOf(cursed).CurrentBenediction);
         }
 
         [Fact]
@@ -225,7 +215,7 @@ namespace Game.Tests
             {
                 string folder = Resume(15, 1, r => { r.CurrentBenediction = (int)effect; r.CurrentBenedictionTurnRemaining = effect == EventSpecialEffectType.None ? 0 : 2; });
                 Play(folder, "call LocationNodeTarget.OnClick", "wait 17");
-                save = RunOf(folder);
+                save = GameHost.RunOf(folder);
                 Assert.Single(save.Encounters);
                 return save.Gold - 50;
             }
@@ -282,7 +272,7 @@ namespace Game.Tests
             Assert.Contains("No rewarded video ready for DoubleGem", output);
             Assert.EndsWith("== scene MainMenu", output.Split('\n').Last(l => l.StartsWith("== scene")).Trim());
             Assert.False(File.Exists(Path.Combine(folder, "save", "slot0", "runSave.dat")));
-            GlobalSave save = GlobalOf(folder);
+            GlobalSave save = GameHost.GlobalOf(folder);
             Assert.Equal(100 + 5 + 10, save.Gems);
             LeaderGenerated leader = Assert.Single(save.LeadersUnlocked);
             Assert.Equal(90 + 10 + 20, leader.Xp);
@@ -303,7 +293,7 @@ namespace Game.Tests
             Play(folder, "call HeroGroupView.ForceKill", "wait 5", "call CanvasGameOver.ClickNextGems", "wait 1");
 
             // 0.5 for triple gold and 1.5 for a lost group: (1 + 0.5) x 0.5 = 0.75 a gem, floored by encounter.
-            Assert.Equal(100 + 3 + 7, GlobalOf(folder).Gems);
+            Assert.Equal(100 + 3 + 7, GameHost.GlobalOf(folder).Gems);
             Assert.False(File.Exists(Path.Combine(folder, "save", "slot0", "runSave.dat")));
         }
     }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using com.pelnerix.dts;
+using Google.Protobuf;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,73 @@ namespace Game.Tests
             Example.Scenes.Register();
             Engine.LoadFirstScene(Example.Scenes.Boot);
             Assert.True(Engine.WaitFor(until, 10f));
+        }
+
+        /// <summary>
+        /// The host's boot and scenes, run in this process on a fresh engine, up to the menu (from the
+        /// given global save, if any).
+        /// </summary>
+        public static void StartGame(GlobalSave save)
+        {
+            Boot(() => UnityEngine.Object.FindObjectOfType<MainMenuScene>() != null, folder =>
+            {
+                if (save != null)
+                {
+                    File.WriteAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat"), save.ToByteArray());
+                }
+            });
+            Engine.Frame();
+        }
+
+        /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
+        public static void StartRun(RunSave run)
+        {
+            Boot(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf,
+                folder => File.WriteAllBytes(Path.Combine(folder, "save", "slot0", "runSave.dat"), run.ToByteArray()));
+        }
+
+        public static GlobalSave GlobalOf(string folder)
+        {
+            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat")));
+        }
+
+        /// <summary>The run save of the folder; null when there is none.</summary>
+        public static RunSave RunOf(string folder)
+        {
+            string file = Path.Combine(folder, "save", "slot0", "runSave.dat");
+            return File.Exists(file) ? RunSave.Parser.ParseFrom(File.ReadAllBytes(file)) : null;
+        }
+
+        /// <summary>Where the case shows on the screen, in pixels: the camera's ScreenToWorldPoint undone.</summary>
+        public static Vector2 OnScreen(BoardCase boardCase)
+        {
+            Camera camera = Camera.main;
+            float unitsPerPixel = 2f * camera.orthographicSize / Screen.height;
+            Vector3 offset = boardCase.transform.position - camera.transform.position;
+            return new Vector2(Screen.height * camera.aspect / 2f + offset.x / unitsPerPixel, Screen.height / 2f + offset.y / unitsPerPixel);
+        }
+
+        public static string Pointer(string action, Vector2 point)
+        {
+            return FormattableString.Invariant($"call Input.{action} {point.x} {point.y}");
+        }
+
+        /// <summary>Presses the case, drags one case away in that direction, and lets go.</summary>
+        public static void Swipe(BoardCase from, int dx, int dy)
+        {
+            Vector2 start = OnScreen(from);
+            Example.Clicks.Run(Pointer("PressPointer", start));
+            Engine.Wait(0.1f);
+            Example.Clicks.Run(Pointer("PressPointer", start + new Vector2(dx, dy) * 200f));
+            Engine.Wait(0.1f);
+            Example.Clicks.Run("call Input.ReleasePointer");
+            Engine.Wait(0.1f);
+        }
+
+        public static void Tap(HeroGroupView group)
+        {
+            Example.Clicks.Run(Pointer("Tap", OnScreen(group.GetCase())));
+            Engine.Wait(0.1f);
         }
 
         /// <summary>A run of the first world on the map of that seed: three heroes per class.</summary>

@@ -21,17 +21,6 @@ namespace Game.Tests
             return Path.Combine(folder, "save", "slot0");
         }
 
-        static RunSave Run(string folder)
-        {
-            string file = Path.Combine(Slot(folder), "runSave.dat");
-            return File.Exists(file) ? RunSave.Parser.ParseFrom(File.ReadAllBytes(file)) : null;
-        }
-
-        static GlobalSave Global(string folder)
-        {
-            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(Slot(folder), "globalSave.dat")));
-        }
-
         /// <summary>A save folder holding a run in progress (and the player's global save when given).</summary>
         static string Saved(RunSave run, GlobalSave global = null)
         {
@@ -120,48 +109,9 @@ namespace Game.Tests
             return Before(map, map.Generator.BossNode, GameHost.Team(1234, 6, HeroClass.Warrior, HeroClass.Archer, HeroClass.Healer), out target);
         }
 
-        /// <summary>The host's boot and scenes, run in this process on a fresh engine, resuming the run.</summary>
-        static void StartRun(RunSave run)
-        {
-            GameHost.Boot(() => MainGameplayUI.Instance != null && MainGameplayUI.Instance.ButtonGo.activeSelf,
-                folder => File.WriteAllBytes(Path.Combine(Slot(folder), "runSave.dat"), run.ToByteArray()));
-        }
-
         static void Click(string line)
         {
             Example.Clicks.Run(line);
-        }
-
-        /// <summary>Where the case shows on the screen, in pixels: the camera's ScreenToWorldPoint undone.</summary>
-        static Vector2 OnScreen(BoardCase boardCase)
-        {
-            Camera camera = Camera.main;
-            float unitsPerPixel = 2f * camera.orthographicSize / Screen.height;
-            Vector3 offset = boardCase.transform.position - camera.transform.position;
-            return new Vector2(Screen.height * camera.aspect / 2f + offset.x / unitsPerPixel, Screen.height / 2f + offset.y / unitsPerPixel);
-        }
-
-        static string Pointer(string action, Vector2 point)
-        {
-            return FormattableString.Invariant($"call Input.{action} {point.x} {point.y}");
-        }
-
-        /// <summary>Presses the case, drags one case away in that direction, and lets go.</summary>
-        static void Swipe(BoardCase from, int dx, int dy)
-        {
-            Vector2 start = OnScreen(from);
-            Click(Pointer("PressPointer", start));
-            Click("wait 0.1");
-            Click(Pointer("PressPointer", start + new Vector2(dx, dy) * 200f));
-            Click("wait 0.1");
-            Click("call Input.ReleasePointer");
-            Click("wait 0.1");
-        }
-
-        static void Tap(HeroGroupView group)
-        {
-            Click(Pointer("Tap", OnScreen(group.GetCase())));
-            Click("wait 0.1");
         }
 
         static readonly string[] ClassicRunFromTheMenu =
@@ -185,13 +135,13 @@ namespace Game.Tests
             Assert.Contains("== scene MainGameplay", output);
             Assert.Contains("Start FIGHT ENNEMY", output);
             Assert.DoesNotContain("Exception", output);
-            RunSave run = Run(folder);
+            RunSave run = GameHost.RunOf(folder);
             Assert.Equal(2, run.NodeIndex);
             Assert.Equal(new[] { 0 }, run.NodesVisited);
             Assert.InRange(run.Gold, 10, 15);
             Encounter.EncounterType type = (Encounter.EncounterType)Assert.Single(run.Encounters).EncounterType;
             Assert.Equal(Encounter.EncounterType.NormalFight, type);
-            GlobalSave global = Global(folder);
+            GlobalSave global = GameHost.GlobalOf(folder);
             Assert.True(global.ClassicModeUnlocked);
             Assert.Equal(1, Assert.Single(global.CollectionEnemies).KillCount);
         }
@@ -207,7 +157,7 @@ namespace Game.Tests
 
             Assert.Contains("== scene MainGameplay", output);
             Assert.Contains("Timer Boss", output);
-            RunSave run = Run(classic);
+            RunSave run = GameHost.RunOf(classic);
             Assert.Equal(1, run.WorldIndex);
             Assert.Equal(0, run.NodeIndex);
             Assert.Empty(run.NodesVisited);
@@ -217,14 +167,14 @@ namespace Game.Tests
             Assert.Equal(Encounter.EncounterType.BossFight, (Encounter.EncounterType)encounter.EncounterType);
             Assert.Equal(new[] { (int)boss }, encounter.Enemies);
             Assert.InRange(run.Gold, 10, 15);
-            Assert.Single(Global(classic).CollectionItems);
+            Assert.Single(GameHost.GlobalOf(classic).CollectionItems);
 
             // An adventure of one world is won by its boss: no reward, the run ends in victory.
             string adventure = Saved(BeforeBoss(out target), new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue, CurrentAdventure = 4 });
             output = GameHost.Run(adventure, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 50");
             Assert.Contains("Analytics LevelComplete", output);
-            Assert.Null(Run(adventure));
-            Assert.Equal(1, Assert.Single(Global(adventure).CollectionEnemies).KillCount);
+            Assert.Null(GameHost.RunOf(adventure));
+            Assert.Equal(1, Assert.Single(GameHost.GlobalOf(adventure).CollectionEnemies).KillCount);
         }
 
         [Fact]
@@ -237,13 +187,13 @@ namespace Game.Tests
                 "call CanvasItemFound.OnClickClose", "wait 3");
 
             Assert.DoesNotContain("Exception", output);
-            RunSave run = Run(folder);
+            RunSave run = GameHost.RunOf(folder);
             Assert.Equal(fight.Id, run.NodeIndex);
             RunSave.Types.Encouter encounter = Assert.Single(run.Encounters);
             Assert.Equal(Encounter.EncounterType.HardFight, (Encounter.EncounterType)encounter.EncounterType);
             Assert.Equal(fight.Parameters.Take(2), encounter.Enemies);
             bool itemWon = run.Groups.Any(g => g.Items.Count > 0);
-            Assert.Equal(itemWon ? 1 : 0, Global(folder).CollectionItems.Count);
+            Assert.Equal(itemWon ? 1 : 0, GameHost.GlobalOf(folder).CollectionItems.Count);
             Assert.InRange(run.Gold, itemWon ? 10 : 30, itemWon ? 19 : 39);
         }
 
@@ -256,25 +206,25 @@ namespace Game.Tests
             string fightOn = Saved(before);
             GameHost.Run(fightOn, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
                 "call CanvasEvent.ClickChoice 0", "wait 35", "call CanvasItemFound.OnClickClose", "wait 3");
-            RunSave.Types.Encouter both = Assert.Single(Run(fightOn).Encounters);
+            RunSave.Types.Encouter both = Assert.Single(GameHost.RunOf(fightOn).Encounters);
             Assert.Equal(Encounter.EncounterType.HardFight, (Encounter.EncounterType)both.EncounterType);
             Assert.Equal(twoFights.Parameters.Skip(2).Take(2), both.Enemies);
-            Assert.True(Run(fightOn).Gold >= 10);
+            Assert.True(GameHost.RunOf(fightOn).Gold >= 10);
 
             string retreat = Saved(before);
             GameHost.Run(retreat, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
                 "call CanvasEvent.ClickChoice 1", "wait 3");
-            Assert.Empty(Run(retreat).Encounters);
-            Assert.Equal(0, Run(retreat).Gold);
-            Assert.Equal(twoFights.Id, Run(retreat).NodeIndex);
+            Assert.Empty(GameHost.RunOf(retreat).Encounters);
+            Assert.Equal(0, GameHost.RunOf(retreat).Gold);
+            Assert.Equal(twoFights.Id, GameHost.RunOf(retreat).NodeIndex);
             // The heroes, safe while the choice was open, are hit again in the next fight.
             string nextFight = Saved(before);
             GameHost.Run(nextFight, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
                 "call CanvasEvent.ClickChoice 1", "wait 3", "call MainGameplayUI.OnClickGo",
                 "call LocationNodeTarget#" + (twoFights.NextNodes.FindIndex(IsFight) + 1) + ".OnClick", "wait 25",
                 "call CanvasItemFound.OnClickClose", "wait 3");
-            Assert.Single(Run(nextFight).Encounters);
-            Assert.True(Run(nextFight).Heroes.Sum(h => h.Life) < Run(retreat).Heroes.Sum(h => h.Life));
+            Assert.Single(GameHost.RunOf(nextFight).Encounters);
+            Assert.True(GameHost.RunOf(nextFight).Heroes.Sum(h => h.Life) < GameHost.RunOf(retreat).Heroes.Sum(h => h.Life));
 
             seed = Seed(n => IsEvent(n, GameEventType.DontKillMonster), out map, out LocationNode guardian);
             before = Before(map, guardian, GameHost.Team(seed, 6, RangedTeam), out target);
@@ -282,15 +232,15 @@ namespace Game.Tests
             string spare = Saved(before);
             GameHost.Run(spare, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 20",
                 "call CanvasEvent.ClickChoice 1", "wait 2", "call CanvasEvent.ClickChoice 0", "wait 2");
-            Assert.Empty(Run(spare).Encounters);
-            Assert.NotEqual(0, Run(spare).CurrentBenediction);
+            Assert.Empty(GameHost.RunOf(spare).Encounters);
+            Assert.NotEqual(0, GameHost.RunOf(spare).CurrentBenediction);
             // Given for two fights, the spared monster's fight being the first.
-            Assert.Equal(1, Run(spare).CurrentBenedictionTurnRemaining);
+            Assert.Equal(1, GameHost.RunOf(spare).CurrentBenedictionTurnRemaining);
 
             string kill = Saved(before);
             GameHost.Run(kill, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 20",
                 "call CanvasEvent.ClickChoice 0", "wait 20", "call CanvasItemFound.OnClickClose", "wait 3");
-            RunSave.Types.Encouter killed = Assert.Single(Run(kill).Encounters);
+            RunSave.Types.Encouter killed = Assert.Single(GameHost.RunOf(kill).Encounters);
             Assert.Equal(guardian.Parameters[2], killed.Enemies.Single());
         }
 
@@ -308,8 +258,8 @@ namespace Game.Tests
                 "call CanvasGameOver.ClickNextGems", "wait 1");
 
             Assert.Contains("Start FIGHT ENNEMY", output);
-            Assert.Null(Run(folder));
-            Assert.Empty(Global(folder).CollectionEnemies);
+            Assert.Null(GameHost.RunOf(folder));
+            Assert.Empty(GameHost.GlobalOf(folder).CollectionEnemies);
             Assert.Contains("== scene MainMenu", output);
         }
 
@@ -324,32 +274,32 @@ namespace Game.Tests
 
             Assert.Equal(2, output.Split("Start FIGHT ENNEMY").Length - 1);
             Assert.DoesNotContain("! ", output);
-            Assert.Empty(Run(folder).Encounters);
+            Assert.Empty(GameHost.RunOf(folder).Encounters);
         }
 
         [Fact]
         public void GroupIsSelectedMovedBySwipesCastsItsSpellAndStrikesFromTheFrontRow()
         {
             int seed = SeedFirstFightingGobelins();
-            StartRun(GameHost.Team(seed, 6, HeroClass.Warrior));
+            GameHost.StartRun(GameHost.Team(seed, 6, HeroClass.Warrior));
             Click("call MainGameplayUI.OnClickGo");
             Click("call LocationNodeTarget.OnClick");
             EnemyView enemy = null;
             Assert.True(Engine.WaitFor(() => (enemy = MainGameplay.Instance.Enemies.FirstOrDefault()) != null && enemy.Attackable, 10f));
             HeroGroupView warriors = Assert.Single(MainGameplay.Instance.PlayerGroups);
 
-            Click(Pointer("PressPointer", OnScreen(warriors.GetCase())));
+            Click(GameHost.Pointer("PressPointer", GameHost.OnScreen(warriors.GetCase())));
             Assert.True(warriors.SelectionVisual.activeSelf);
             Click("call Input.ReleasePointer");
             while (warriors.GetCase().Y > 0)
             {
                 int row = warriors.GetCase().Y;
-                Swipe(warriors.GetCase(), 0, -1);
+                GameHost.Swipe(warriors.GetCase(), 0, -1);
                 Assert.Equal(row - 1, warriors.GetCase().Y);
             }
             int column = warriors.GetCase().X;
             int side = column < 2 ? 1 : -1;
-            Swipe(warriors.GetCase(), side, 0);
+            GameHost.Swipe(warriors.GetCase(), side, 0);
             Assert.Equal(column + side, warriors.GetCase().X);
             Assert.False(warriors.SelectionVisual.activeSelf);
 
@@ -358,10 +308,10 @@ namespace Game.Tests
             float enemyLife = enemy.Life;
             Assert.True(Engine.WaitFor(() => warriors.Mana >= HeroGroupView.ManaMax, 12f));
             Assert.Equal(enemyLife, enemy.Life);
-            Swipe(warriors.GetCase(), 0, 1);
-            Swipe(warriors.GetCase(), 0, 1);
+            GameHost.Swipe(warriors.GetCase(), 0, 1);
+            GameHost.Swipe(warriors.GetCase(), 0, 1);
             Assert.Equal(2, warriors.GetCase().Y);
-            Tap(warriors);
+            GameHost.Tap(warriors);
             Assert.True(warriors.GetCase().HasShield());
             Assert.True(warriors.Mana < 10f);
             Assert.True(Engine.WaitFor(() => enemy.Life < enemyLife, 3f));
@@ -384,7 +334,7 @@ namespace Game.Tests
             {
                 group.Level = 1;
             }
-            StartRun(run);
+            GameHost.StartRun(run);
             Click("call MainGameplayUI.OnClickGo");
             Click("call LocationNodeTarget.OnClick");
             HeroGroupView peasants = MainGameplay.Instance.GetGroup(HeroClass.Peasant);
@@ -394,14 +344,14 @@ namespace Game.Tests
 
             // The peasants' call brings one more peasant, up to three; the mana healers give each
             // other group ten mana apiece; the healers heal every group by one attack of theirs.
-            Tap(peasants);
+            GameHost.Tap(peasants);
             Assert.Equal(3, peasants.UnitsCount);
             float peasantMana = peasants.Mana + 10f * manaHealers.UnitsCount;
-            Tap(manaHealers);
+            GameHost.Tap(manaHealers);
             Assert.Equal(peasantMana, peasants.Mana, 2f);
             float lifeBefore = MainGameplay.Instance.PlayerUnits.Sum(u => u.Life);
             float heal = healers.GetGroupDamage();
-            Tap(healers);
+            GameHost.Tap(healers);
             Assert.True(healers.Mana < 10f);
             Assert.True(MainGameplay.Instance.PlayerUnits.Sum(u => u.Life) >= lifeBefore + heal);
         }

@@ -24,27 +24,9 @@ namespace Game.Tests
             return folder;
         }
 
-        static GlobalSave ReadSave(string folder)
-        {
-            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(SlotFolder(folder), "globalSave.dat")));
-        }
-
         static GlobalSave Player(int gems)
         {
             return new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue, Gems = gems };
-        }
-
-        /// <summary>The host's boot and scenes, run in this process on a fresh engine, up to the menu.</summary>
-        static void StartGame(GlobalSave save)
-        {
-            GameHost.Boot(() => Object.FindObjectOfType<MainMenuScene>() != null, folder =>
-            {
-                if (save != null)
-                {
-                    WriteSave(folder, save);
-                }
-            });
-            Engine.Frame();
         }
 
         static void Click(string line)
@@ -93,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void IntroTitleThenTheFirstTutorialRunStarts()
         {
-            StartGame(null);
+            GameHost.StartGame(null);
             Assert.False(PlayerGameplay.Instance.ShowIntro);
             Assert.Equal(1, Live<GameStartScreen>().Phases.Count(p => p.gameObject.activeSelf));
 
@@ -112,13 +94,13 @@ namespace Game.Tests
             Assert.Equal(AdventureManager.Instance.Adventures[0].Worlds[0] - 1, SaveManager.Instance.CurrentRunSave.WorldIndex);
             Assert.Equal(AdventureManager.Instance.Adventures[0].Composition.Classes.Length, PlayerGameplay.Instance.GroupInstances.Count);
             Assert.NotEmpty(PlayerGameplay.Instance.Heroes);
-            Assert.Equal(AdventureManager.Instance.Adventures[0].LevelIndex, ReadSave(Application.persistentDataPath).CurrentAdventure);
+            Assert.Equal(AdventureManager.Instance.Adventures[0].LevelIndex, GameHost.GlobalOf(Application.persistentDataPath).CurrentAdventure);
         }
 
         [Fact]
         public void MenuShowsGemsAndLocksAndEachButtonOpensItsScreen()
         {
-            StartGame(Player(500));
+            GameHost.StartGame(Player(500));
             MainMenuScene menu = MainMenuScene.Instance;
             Assert.Equal("500", menu.TextGem.text);
             Assert.True(menu.ClassicModeLockPanel.activeSelf && menu.HardcoreModeLockPanel.activeSelf);
@@ -167,7 +149,7 @@ namespace Game.Tests
         {
             var save = Player(300);
             save.TutorialStep = 1;
-            StartGame(save);
+            GameHost.StartGame(save);
             MainMenuScene menu = MainMenuScene.Instance;
             Assert.False(menu.ButtonAdventures.interactable || menu.ButtonHeroes.interactable || menu.ButtonClassic.interactable);
             Assert.True(menu.ButtonShop.interactable);
@@ -213,13 +195,13 @@ namespace Game.Tests
             Assert.True(menu.ButtonAdventures.interactable);
             Assert.False(menu.ButtonHeroes.interactable || menu.ButtonShop.interactable || menu.ButtonClassic.interactable);
             Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
-            Assert.Equal(3, ReadSave(Application.persistentDataPath).TutorialStep);
+            Assert.Equal(3, GameHost.GlobalOf(Application.persistentDataPath).TutorialStep);
         }
 
         [Fact]
         public void NewPlayerMenuLeavesOnlyAdventureAndStepFiveEndsTheTutorial()
         {
-            StartGame(null);
+            GameHost.StartGame(null);
             MainMenuScene menu = MainMenuScene.Instance;
             Assert.True(menu.ButtonAdventures.interactable);
             Assert.False(menu.ButtonClassic.interactable || menu.ButtonShop.interactable || menu.ButtonHeroes.interactable || menu.ButtonTeams.interactable);
@@ -228,7 +210,7 @@ namespace Game.Tests
 
             var save = Player(0);
             save.TutorialStep = 5;
-            StartGame(save);
+            GameHost.StartGame(save);
             WaitEndOfIntro();
             Engine.Wait(0.1f);
             Assert.Equal(Translated("TUTO_END_00"), TutorialText());
@@ -241,7 +223,7 @@ namespace Game.Tests
             Assert.Null(NextMessage());
 
             Assert.False(MainMenuScene.Instance.BigScroll.gameObject.activeSelf);
-            Assert.Equal(int.MaxValue, ReadSave(Application.persistentDataPath).TutorialStep);
+            Assert.Equal(int.MaxValue, GameHost.GlobalOf(Application.persistentDataPath).TutorialStep);
         }
 
         [Fact]
@@ -263,7 +245,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("Analytics UnlockClassic", output);
             Assert.Contains("== scene TeamBuilding", output);
-            GlobalSave save = ReadSave(folder);
+            GlobalSave save = GameHost.GlobalOf(folder);
             Assert.Equal(500, save.Gems);
             Assert.True(save.HardcoreModeUnlocked);
             Assert.False(save.ClassicModeUnlocked);
@@ -290,7 +272,7 @@ namespace Game.Tests
 
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("== scene TeamBuilding", output);
-            GlobalSave after = ReadSave(folder);
+            GlobalSave after = GameHost.GlobalOf(folder);
             Assert.Equal(11, after.CurrentAdventure);
             Assert.Equal(NextUtc7Midnight(), DateTime.Parse(after.NextDailyChallengeDate));
             Assert.All(after.Adventures.Single(a => a.LevelIndex == 11).Achievements,
@@ -306,14 +288,14 @@ namespace Game.Tests
             var daily = new GlobalSave.Types.AdventureState { LevelIndex = 11 };
             daily.Achievements.Add(new GlobalSave.Types.AchievementState { CompletionState = 2, AchievementCount = 3 });
             save.Adventures.Add(daily);
-            StartGame(save);
+            GameHost.StartGame(save);
             Click("call MainMenuScene.OnClickClassicMenu");
             PastilleBtnIndicator badge = MainMenuScene.Instance.ParentButtonsClassic.GetComponentInChildren<PastilleBtnIndicator>();
             Click("call MainMenuScene.OnClickClassicDaily");
 
             Assert.False(badge.Visual.activeSelf);
             Assert.Equal(-1, AdventureManager.Instance.DailyChallengeAdventure.Seed);
-            GlobalSave after = ReadSave(Application.persistentDataPath);
+            GlobalSave after = GameHost.GlobalOf(Application.persistentDataPath);
             Assert.Equal(2, after.Adventures.Single(a => a.LevelIndex == 11).Achievements[0].CompletionState);
             Assert.Equal(3, after.Adventures.Single(a => a.LevelIndex == 11).Achievements[0].AchievementCount);
         }
@@ -335,7 +317,7 @@ namespace Game.Tests
             string output = GameHost.Run(folder, "wait 2", "call CanvasConfirmation.OkButton.onClick.Invoke", "wait 0.5");
 
             Assert.DoesNotContain("Exception", output);
-            GlobalSave after = ReadSave(folder);
+            GlobalSave after = GameHost.GlobalOf(folder);
             Assert.Equal(104, after.GameVersion);
             Assert.True(after.HardcoreModeUnlocked);
             Assert.Equal(2, after.Crowns);
@@ -350,10 +332,10 @@ namespace Game.Tests
         [Fact]
         public void OlderSavesWithoutTheRerollPromptMergeDuplicateLeadersAndAreSaved()
         {
-            StartGame(new GlobalSave { GameVersion = 10, TutorialStep = int.MaxValue });
+            GameHost.StartGame(new GlobalSave { GameVersion = 10, TutorialStep = int.MaxValue });
             Engine.Wait(0.2f);
             Assert.Null(Live<CanvasConfirmation>());
-            Assert.Equal(104, ReadSave(Application.persistentDataPath).GameVersion);
+            Assert.Equal(104, GameHost.GlobalOf(Application.persistentDataPath).GameVersion);
 
             LeaderData[] leaders = Resources.Load<GameObject>("Managers/LeaderInformations").GetComponent<LeaderInformations>().LeadersInfos.ToArray();
             LeaderData bronze = leaders.First(l => l.Rarity == LeaderRarity.Rarity1);
@@ -362,11 +344,11 @@ namespace Game.Tests
             save.LeadersUnlocked.Add(new GlobalSave.Types.LeaderGenerated { Type = bronze.LeaderType, HeroClass = (int)bronze.Class, Level = 1, Xp = 60 });
             save.LeadersUnlocked.Add(new GlobalSave.Types.LeaderGenerated { Type = bronze.LeaderType, HeroClass = (int)bronze.Class, Level = 2, Xp = 150 });
             save.LeadersUnlocked.Add(new GlobalSave.Types.LeaderGenerated { Type = other.LeaderType, HeroClass = (int)other.Class, Level = 1 });
-            StartGame(save);
+            GameHost.StartGame(save);
             Engine.Wait(0.2f);
 
             Assert.Null(Live<CanvasConfirmation>());
-            GlobalSave after = ReadSave(Application.persistentDataPath);
+            GlobalSave after = GameHost.GlobalOf(Application.persistentDataPath);
             Assert.Equal(104, after.GameVersion);
             Assert.False(after.HardcoreModeUnlocked);
             Assert.Equal(2, after.LeadersUnlocked.Count);
@@ -384,7 +366,7 @@ namespace Game.Tests
         [Fact]
         public void CreditsScrollAndTwoTapsCloseThem()
         {
-            StartGame(Player(0));
+            GameHost.StartGame(Player(0));
             Click("call MainMenuScene.ClickOptions");
             Click("call CanvasOptions.OnClickCredits");
             Engine.Wait(1.2f);
@@ -408,7 +390,7 @@ namespace Game.Tests
         [Fact]
         public void HowToPlayPagesWrapAroundInTheirCategory()
         {
-            StartGame(Player(0));
+            GameHost.StartGame(Player(0));
             HowToPlayMenuCanvas menu = ResourcesManager.Instance.Instantiate<HowToPlayMenuCanvas>(ResourcesCollection.UI, ResourcesUI.CanvasHowToPlayMenu);
             Engine.Frame();
             Assert.Equal(Translated("HTP_CANVAS_TITLE"), menu.CanvasTitle.text);
@@ -433,7 +415,7 @@ namespace Game.Tests
         [Fact]
         public void DailyRewardIsGivenOnceADayAndCountsDownToTheNext()
         {
-            StartGame(Player(100));
+            GameHost.StartGame(Player(100));
             Click("call MainMenuScene.OnClickDaily");
             Assert.Equal("+50", Live<CanvasConfirmation>().AdditionalText.text);
             Click("call CanvasConfirmation.YesButton.onClick.Invoke");
@@ -442,7 +424,7 @@ namespace Game.Tests
             Assert.Equal("150", MainMenuScene.Instance.TextGem.text);
             TimeSpan left = TimeSpan.Parse(MainMenuScene.Instance.TextTimerDaily.text);
             Assert.InRange(left, TimeSpan.Zero, TimeSpan.FromDays(1));
-            GlobalSave.Types.DailyDate next = ReadSave(Application.persistentDataPath).Daily;
+            GlobalSave.Types.DailyDate next = GameHost.GlobalOf(Application.persistentDataPath).Daily;
             Assert.Equal(NextUtc7Midnight(), new DateTime(next.Year, next.Month, next.Day, next.Hour, next.Minute, next.Second));
 
             Click("call MainMenuScene.OnClickDaily");
@@ -459,7 +441,7 @@ namespace Game.Tests
         [Fact]
         public void OptionsOpenTheCreditsAndGoBackToTheGame()
         {
-            StartGame(Player(0));
+            GameHost.StartGame(Player(0));
             Click("call MainMenuScene.ClickOptions");
             Assert.True(MainMenuScene.Instance.OptionMenu.gameObject.activeSelf);
 

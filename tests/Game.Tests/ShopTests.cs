@@ -1,7 +1,5 @@
-using System.IO;
 using System.Linq;
 using com.pelnerix.dts;
-using Google.Protobuf;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -10,19 +8,6 @@ namespace Game.Tests
 {
     public class ShopTests
     {
-        static GlobalSave ReadSave(string folder)
-        {
-            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat")));
-        }
-
-        /// <summary>The host's boot and scenes, run in this process on a fresh engine from the given save.</summary>
-        static void StartGame(GlobalSave save)
-        {
-            GameHost.Boot(() => Object.FindObjectOfType<MainMenuScene>() != null,
-                folder => File.WriteAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat"), save.ToByteArray()));
-            Engine.Frame();
-        }
-
         static void Click(string line)
         {
             Example.Clicks.Run(line);
@@ -71,7 +56,7 @@ namespace Game.Tests
             Assert.Contains("Purchase of starter_pack failed: PurchasingUnavailable", output);
             Assert.Contains("Purchase of daily_leader failed: PurchasingUnavailable", output);
             Assert.Contains("Purchase of gems_pack_1 failed: PurchasingUnavailable", output);
-            GlobalSave save = ReadSave(folder);
+            GlobalSave save = GameHost.GlobalOf(folder);
             Assert.Equal(1000 - 300 - 100, save.Gems);
             Assert.Equal(2, save.LeadersUnlocked.Count);
             Assert.Contains(save.LeadersUnlocked, l => l.HeroClass == (int)HeroClass.Warrior);
@@ -87,7 +72,7 @@ namespace Game.Tests
             save.LeadersUnlocked.Add(Leader(baseClasses[0], 1, 99));
             save.LeadersUnlocked.Add(Leader(baseClasses[1], LeadersGenerator.MaxLevel, 5000));
             save.LeadersUnlocked.AddRange(baseClasses.Skip(2).Select(l => Leader(l)));
-            StartGame(save);
+            GameHost.StartGame(save);
 
             Click("call MainMenuScene.OnClickShowShop");
             Click("call ShopCanvas.BuyLootBoxLeader 0");
@@ -96,7 +81,7 @@ namespace Game.Tests
             string message = Object.FindObjectOfType<CanvasConfirmation>().Description.text;
             int shown = int.Parse(new string(message.Where(char.IsDigit).ToArray()));
             Assert.Contains(shown, new[] { 50, 100, 200 });
-            GlobalSave after = ReadSave(Application.persistentDataPath);
+            GlobalSave after = GameHost.GlobalOf(Application.persistentDataPath);
             Assert.Equal(0, after.Gems);
             Assert.Equal(baseClasses.Length, after.LeadersUnlocked.Count);
             int share = shown / (baseClasses.Length - 1);
@@ -110,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void PaidPacksGrantTheirLeadersAndGemsAndAreRevealedInTurn()
         {
-            StartGame(new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue });
+            GameHost.StartGame(new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue });
             Click("call MainMenuScene.OnClickShowShop");
             ShopCanvas shop = Object.FindObjectOfType<ShopCanvas>();
             Assert.Equal("-", shop.StarterPackPriceText.TextPrice.text);
@@ -135,7 +120,7 @@ namespace Game.Tests
                 TestStore.AnswerPaid = false;
             }
 
-            GlobalSave save = ReadSave(Application.persistentDataPath);
+            GlobalSave save = GameHost.GlobalOf(Application.persistentDataPath);
             Assert.Equal(5000 + 6000, save.Gems);
             Assert.Equal(4, save.LeadersUnlocked.Select(l => l.Type).Distinct().Count());
             Assert.Contains(save.LeadersUnlocked, l => l.Type == dailyHero);
@@ -149,7 +134,7 @@ namespace Game.Tests
             var save = new GlobalSave { GameVersion = 104, TutorialStep = int.MaxValue, Gems = 300 };
             save.LeadersUnlocked.Add(Leader(AllLeaders().First(l => l.Class == HeroClass.Archer)));
             save.CollectionEnemies.Add(new GlobalSave.Types.CollectionEnemy { Type = (int)EnemyType.Snake, KillCount = 3 });
-            StartGame(save);
+            GameHost.StartGame(save);
             Click("call MainMenuScene.OnClickShowShop");
             Click("call ShopCanvas.BuyLootBoxLeader 0");
             Assert.True(Engine.WaitFor(() => Object.FindObjectOfType<LeaderLootCanvas>() != null, 3f));
@@ -198,7 +183,7 @@ namespace Game.Tests
         [Fact]
         public void ClassPoolGrowsWithTheCrownsOfEachChapter()
         {
-            StartGame(new GlobalSave { GameVersion = 104 });
+            GameHost.StartGame(new GlobalSave { GameVersion = 104 });
             var counts = new System.Collections.Generic.List<int>();
             foreach (int crowns in new[] { 0, AdventureManager.Instance.CrownsWanted[1], AdventureManager.Instance.CrownsWanted[2] })
             {

@@ -11,11 +11,6 @@ namespace Game.Tests
 {
     public class TutorialTests
     {
-        static GlobalSave ReadGlobal(string folder)
-        {
-            return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(folder, "save", "slot0", "globalSave.dat")));
-        }
-
         static void Click(string line)
         {
             Example.Clicks.Run(line);
@@ -43,34 +38,6 @@ namespace Game.Tests
             Assert.True(Engine.WaitFor(() => Object.FindObjectOfType<CanvasTutoMessage>() != null && Message() == Translated(key), seconds), key);
         }
 
-        /// <summary>Screen point of a board case, through the scene's camera.</summary>
-        static Vector2 Screen(BoardCase boardCase)
-        {
-            Camera camera = Camera.main;
-            float unitsPerPixel = 2f * camera.orthographicSize / UnityEngine.Screen.height;
-            Vector3 offset = boardCase.transform.position - camera.transform.position;
-            return new Vector2(UnityEngine.Screen.height * camera.aspect / 2f + offset.x / unitsPerPixel, UnityEngine.Screen.height / 2f + offset.y / unitsPerPixel);
-        }
-
-        /// <summary>A finger laid on the group and dragged one case's length in the given direction.</summary>
-        static void Swipe(HeroGroupView group, int dx, int dy)
-        {
-            Vector2 from = Screen(group.GetCase());
-            Click($"call Input.PressPointer {from.x} {from.y}");
-            Engine.Wait(0.1f);
-            Click($"call Input.PressPointer {from.x + dx * 180} {from.y + dy * 180}");
-            Engine.Wait(0.1f);
-            Click("call Input.ReleasePointer");
-            Engine.Wait(0.5f);
-        }
-
-        static void Tap(HeroGroupView group)
-        {
-            Vector2 at = Screen(group.GetCase());
-            Click($"call Input.Tap {at.x} {at.y}");
-            Engine.Wait(0.2f);
-        }
-
         [Fact]
         public void FirstRunTeachesTheMoveThenPausesTheScriptedFightForEachHintAndItsVictoryAdvancesTheStep()
         {
@@ -96,16 +63,16 @@ namespace Game.Tests
             WaitMessage("ADV_1_TUTO_MOVE", 2f);
 
             // Walking onto the floor button on case (2, 1) opens the door to the scripted fight.
-            Swipe(warrior, 0, 1);
-            Swipe(warrior, 1, 0);
+            GameHost.Swipe(warrior.GetCase(), 0, 1);
+            GameHost.Swipe(warrior.GetCase(), 1, 0);
             Assert.True(Engine.WaitFor(() => game.CurrentEvent?.GetType().Name == "TutorialFakeFight" && game.Enemies.Count == 1 && game.BlockTimer, 10f));
             EnemyView target = game.Enemies[0];
             Assert.Equal(1200f, target.LifeMax);
             Assert.Same(game.Board.GetCaseAt(2, 0), warrior.GetCase());
 
             // The front line, then the whole team: the game holds still until the message is tapped.
-            Swipe(warrior, 0, 1);
-            Swipe(warrior, 0, 1);
+            GameHost.Swipe(warrior.GetCase(), 0, 1);
+            GameHost.Swipe(warrior.GetCase(), 0, 1);
             WaitMessage("ADV_1_TUTO_ALLTEAM", 6f);
             Assert.True(TutorialManager.IsGamePaused());
             Assert.False(target.Attackable);
@@ -125,7 +92,7 @@ namespace Game.Tests
             Assert.Equal(350f, target.Life);
             Engine.Wait(2f);
             Assert.True(TutorialManager.IsGamePaused());
-            Tap(magician);
+            GameHost.Tap(magician);
             Assert.True(magician.Mana < 100f);
             Assert.True(Engine.WaitFor(() => !TutorialManager.IsGamePaused(), 3f));
 
@@ -139,11 +106,11 @@ namespace Game.Tests
             // The tutorial adventure's victory moves the menu tutorial on to its first step.
             Click("call MainGameplay.GameHistory.NextWorld");
             Assert.True(Engine.WaitFor(() => PlayerGameplay.Instance.TutorialStep == (int)TutorialUI.TutorialState.Victory, 10f));
-            Assert.Equal(1, ReadGlobal(Application.persistentDataPath).TutorialStep);
+            Assert.Equal(1, GameHost.GlobalOf(Application.persistentDataPath).TutorialStep);
             // The victory's achievements pay for the summon that the menu tutorial asks for next.
             int summonPrice = Resources.Load<GameObject>("UI/ShopCanvas").GetComponent<ShopCanvas>().PriceLootBoxes[0];
             Assert.True(Engine.WaitFor(() => MainGameplayUI.Instance.CanvasGameOver.ParentPanelAchievements.activeSelf, 5f));
-            Assert.True(ReadGlobal(Application.persistentDataPath).Gems >= summonPrice);
+            Assert.True(GameHost.GlobalOf(Application.persistentDataPath).Gems >= summonPrice);
         }
 
         [Fact]
@@ -171,7 +138,7 @@ namespace Game.Tests
 
             Assert.DoesNotContain("Exception", output);
             Assert.EndsWith("== scene MainMenu", output.Split('\n').Last(l => l.StartsWith("== scene ")).Trim());
-            GlobalSave after = ReadGlobal(folder);
+            GlobalSave after = GameHost.GlobalOf(folder);
             Assert.Equal(5, after.TutorialStep);
             LeaderGenerated leader = after.LeadersUnlocked.Single();
             Assert.Equal(2, leader.Level);
