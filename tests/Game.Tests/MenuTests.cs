@@ -364,30 +364,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CreditsScrollAndTwoTapsCloseThem()
-        {
-            GameHost.StartGame(Player(0));
-            Click("call MainMenuScene.ClickOptions");
-            Click("call CanvasOptions.OnClickCredits");
-            Engine.Wait(1.2f);
-            CreditsManager credits = Live<CreditsManager>();
-            CreditLine[] lines = Object.FindObjectsOfType(typeof(CreditLine)).Cast<CreditLine>().ToArray();
-            Assert.Equal(Translated("CREDITS_CATEGORY_TEAM"), lines[0].TextComponent.text);
-            Assert.True(lines.Length >= 2);
-            float y = lines[0].transform.position.y;
-            Engine.Wait(0.2f);
-            Assert.True(lines[0].transform.position.y > y);
-
-            Click("call Input.Tap");
-            Engine.Wait(0.3f);
-            Assert.True(credits != null);
-            Assert.Equal(1f, credits.SkipArrow.alpha);
-            Click("call Input.Tap");
-            Engine.Frame();
-            Assert.True(credits == null);
-        }
-
-        [Fact]
         public void HowToPlayPagesWrapAroundInTheirCategory()
         {
             GameHost.StartGame(Player(0));
@@ -439,7 +415,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OptionsOpenTheCreditsAndGoBackToTheGame()
+        public void OptionsOpenTheCreditsThatScrollTillTwoTapsCloseThemAndGoBackToTheGame()
         {
             GameHost.StartGame(Player(0));
             Click("call MainMenuScene.ClickOptions");
@@ -448,8 +424,19 @@ namespace Game.Tests
             Click("call CanvasOptions.OnClickCredits");
             Click("call CanvasOptions.OnClickCredits");
             Assert.Single(Object.FindObjectsOfType(typeof(CreditsManager)));
+            Engine.Wait(1.2f);
+            CreditsManager credits = Live<CreditsManager>();
+            CreditLine[] lines = Object.FindObjectsOfType(typeof(CreditLine)).Cast<CreditLine>().ToArray();
+            Assert.Equal(Translated("CREDITS_CATEGORY_TEAM"), lines[0].TextComponent.text);
+            Assert.True(lines.Length >= 2);
+            float y = lines[0].transform.position.y;
+            Engine.Wait(0.2f);
+            Assert.True(lines[0].transform.position.y > y);
+
             Click("call Input.Tap");
-            Engine.Frame();
+            Engine.Wait(0.3f);
+            Assert.True(credits != null);
+            Assert.Equal(1f, credits.SkipArrow.alpha);
             Click("call Input.Tap");
             Engine.Frame();
             Assert.Null(Live<CreditsManager>());
