@@ -256,19 +256,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DefeatDeletesTheRunAndGivesGemsPerEncounterAndLeaderXp()
+        public void FightLostByEveryGroupDeletesTheRunAndGivesGemsPerEncounterAndLeaderXp()
         {
-            string folder = Resume(2, 1, r =>
+            string folder = Resume(15, 1, r =>
             {
+                foreach (Hero hero in r.Heroes)
+                {
+                    hero.Life = 1;
+                }
                 r.Leaders.Add(Gauvin.Clone());
                 r.Encounters.Add(new Encouter { EncounterType = (int)Encounter.EncounterType.NormalFight, Enemies = { (int)EnemyType.Gobelin } });
                 r.Encounters.Add(new Encouter { EncounterType = (int)Encounter.EncounterType.HardFight, Enemies = { (int)EnemyType.GobelinSiege } });
             }, g => g.LeadersUnlocked.Add(Gauvin.Clone()));
 
-            string output = Play(folder, "call HeroGroupView.ForceKill", "wait 1.1", "call HeroGroupView.ForceKill", "wait 1.1",
-                "call HeroGroupView.ForceKill", "wait 5", "call CanvasGameOver.ClickDoubleGems", "call CanvasConfirmation.OkButton.onClick.Invoke",
+            string output = Play(folder, "call LocationNodeTarget.OnClick", "wait 20",
+                "call CanvasGameOver.ClickDoubleGems", "call CanvasConfirmation.OkButton.onClick.Invoke",
                 "call CanvasGameOver.ClickNextGems", "wait 4", "call CanvasGameOver.ClickNextLeader", "wait 1");
 
+            Assert.Contains("Start FIGHT ENNEMY", output);
             Assert.Contains("No rewarded video ready for DoubleGem", output);
             Assert.EndsWith("== scene MainMenu", output.Split('\n').Last(l => l.StartsWith("== scene")).Trim());
             Assert.False(File.Exists(Path.Combine(folder, "save", "slot0", "runSave.dat")));
@@ -277,6 +282,7 @@ namespace Game.Tests
             LeaderGenerated leader = Assert.Single(save.LeadersUnlocked);
             Assert.Equal(90 + 10 + 20, leader.Xp);
             Assert.Equal(2, leader.Level);
+            Assert.Empty(save.CollectionEnemies);
         }
 
         [Fact]

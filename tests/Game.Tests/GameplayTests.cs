@@ -245,25 +245,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FightLostByEveryGroupEndsTheRunInGameOver()
-        {
-            RunSave run = GameHost.Team(1234, 6, HeroClass.Healer);
-            foreach (RunSave.Types.Hero hero in run.Heroes)
-            {
-                hero.Life = 1;
-            }
-            string folder = Saved(run);
-
-            string output = GameHost.Run(folder, "wait 3", "call MainGameplayUI.OnClickGo", "call LocationNodeTarget.OnClick", "wait 20",
-                "call CanvasGameOver.ClickNextGems", "wait 1");
-
-            Assert.Contains("Start FIGHT ENNEMY", output);
-            Assert.Null(GameHost.RunOf(folder));
-            Assert.Empty(GameHost.GlobalOf(folder).CollectionEnemies);
-            Assert.Contains("== scene MainMenu", output);
-        }
-
-        [Fact]
         public void DebugEventPlaysAnyFightOfTheWorldsAgainAndAgain()
         {
             string folder = Saved(GameHost.Team(1234, 6, RangedTeam));
