@@ -98,7 +98,7 @@ public class AILavaTroll : BaseAI
             {
                 LavaCaseEffect caseEffect = boardCase.CurrentEffectOnTile as LavaCaseEffect;
 
-                // Only Normal tiles crack; tiles already fractured or worse are left as they are.
+                // Only Rock tiles crack; tiles already fractured or worse are left as they are.
                 if (caseEffect.CurrentState == LavaCaseState.Rock)
                 {
                     caseEffect.SetStateIfNotLava(LavaCaseState.Fractured);

@@ -86,7 +86,7 @@ public class AchievementsManager : MonoBehaviour
     public void CloseAchievement(int index)
     {
         AdventureState adventureState = GetAdventureState(AdventureManager.Instance.CurrentAdventure.LevelIndex);
-        // Close is final: Validate, Fail and the value checks all return early on it.
+        // Done is final: Validate, Fail and the value checks all return early on it.
         adventureState.Achievements[index].CompletionState = (int) AchievementCompletion.Done;
 
         // A crown is given only outside daily challenges.
@@ -166,7 +166,7 @@ public class AchievementsManager : MonoBehaviour
         {
             if (item.Type == type)
             {
-                // Fail overrides Validate but never Close.
+                // Fail overrides JustDone but never Done.
                 if (adventureState.Achievements[i].CompletionState == (int) AchievementCompletion.Done) return;
 
                 adventureState.Achievements[i].CompletionState = (int) AchievementCompletion.Fail;
@@ -262,7 +262,7 @@ public class AchievementsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Records the run value as the count, then sets Fail or Validate. With Value 3 on a less-than
+    /// Records the run value as the count, then sets Fail or JustDone. With Value 3 on a less-than
     /// type, 3 validates and 4 fails. An earlier Fail remains, because the check at the end still
     /// sees it.
     /// </summary>

@@ -23,9 +23,21 @@ public class CanvasEvent : MonoBehaviour
         Waiting = 0,
         Closed,
     }
-    public static class EventState { public const MessageState NONE = MessageState.Waiting; }
-    public static class StateClick { public const MessageState None = MessageState.Waiting; }
-    public static class ButtonClicked { public const MessageState None = MessageState.Waiting; }
+
+    public static class EventState
+    {
+        public const MessageState NONE = MessageState.Waiting;
+    }
+
+    public static class StateClick
+    {
+        public const MessageState None = MessageState.Waiting;
+    }
+
+    public static class ButtonClicked
+    {
+        public const MessageState None = MessageState.Waiting;
+    }
 
     public GameObject CanvasParent = null; // The canvas parent to get rid of when clicking on a choice
     public CanvasGroup Context = null; // To show/hide the panel
