@@ -131,6 +131,7 @@ namespace Game.Tests
             StartInProcess(42, 3);
             Example.Clicks.Run("call LocationNodeTarget.OnClick");
             Engine.Wait(1f);
+            Assert.False(UnityEngine.Object.FindObjectOfType<CanvasEvent>().Buttons[2].gameObject.activeSelf);
             Example.Clicks.Run("call CanvasEvent.ClickChoice 0");
             Engine.Wait(28f);
             Assert.True(MainGameplayUI.Instance.ButtonGo.activeSelf);
