@@ -148,7 +148,7 @@ namespace Game.Tests
             Assert.True(menu.ParentButtonsMain.gameObject.activeSelf && !menu.ParentButtonsCollection.gameObject.activeSelf);
 
             Click("call MainMenuScene.OnClickClassicMenu");
-            Assert.True(menu.ParentButtonsClassic.gameObject.activeSelf);
+            Assert.True(menu.ParentButtonsClassic.gameObject.activeSelf && !menu.ParentButtonsClassic.GetComponentInChildren<PastilleBtnIndicator>().Visual.activeSelf);
             Click("call Input.PressKey Escape");
             Assert.False(menu.ParentButtonsClassic.gameObject.activeSelf);
 

@@ -160,7 +160,7 @@ namespace Game.Tests
             PlayerGameplay.Instance.IncreaseCollectionItemGetCount(ItemsManager.Instance.ItemTypes.First(i => i.IsRelic));
             Click("call MainMenuScene.RefreshPastille");
             var badges = MainMenuScene.Instance.MainCanvas.GetComponentsInChildren<PastilleBtnIndicator>(true).ToDictionary(b => b.PastilleType, b => b.Visual);
-            Assert.True(badges[PastilleType.HEROES].activeSelf && badges[PastilleType.BESTIAIRE].activeSelf && badges[PastilleType.ITEMS].activeSelf);
+            Assert.True(badges[PastilleType.HEROES].activeSelf && badges[PastilleType.COLLECTION].activeSelf);
 
             Click("call MainMenuScene.OnClickShowLeader");
             ClassInventoryCanvas heroes = Object.FindObjectOfType<ClassInventoryCanvas>();
@@ -175,6 +175,7 @@ namespace Game.Tests
             Click("call ClassInventoryCanvas.OnClickBack");
 
             Click("call MainMenuScene.OnClickCollection");
+            Assert.True(badges[PastilleType.BESTIAIRE].activeSelf && badges[PastilleType.ITEMS].activeSelf);
             Click("call MainMenuScene.OnClickBestiary");
             Engine.Wait(0.3f);
             EnemiesInventory bestiary = Object.FindObjectOfType<EnemiesInventory>();
