@@ -72,6 +72,7 @@ public class MainMenuScene : MonoBehaviour
 		// The handler is removed again in OnDestroy; without that, the persistent PlayerGameplay
 		// would keep calling into a destroyed scene.
 		PlayerGameplay.Instance.GemsModified += UpdateGems;
+		ButtonHowToPlay.onClick.AddListener(() => ResourcesManager.Instance.Instantiate(ResourcesCollection.UI, ResourcesUI.CanvasHowToPlayMenu));
 		Tutorial.Initialize();
         
         ClassicModeLockPanel.SetActive( !ClassicModeUnlocked );

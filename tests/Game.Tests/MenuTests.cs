@@ -406,11 +406,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HowToPlayPagesWrapAroundInTheirCategory()
+        public void HowToPlayButtonOpensCategoriesWhosePagesWrapAround()
         {
             StartGame(Player(0));
-            HowToPlayMenuCanvas menu = ResourcesManager.Instance.Instantiate<HowToPlayMenuCanvas>(ResourcesCollection.UI, ResourcesUI.CanvasHowToPlayMenu);
-            Engine.Frame();
+            Click("call MainMenuScene.ButtonHowToPlay.onClick.Invoke");
+            HowToPlayMenuCanvas menu = Live<HowToPlayMenuCanvas>();
             Assert.Equal(Translated("HTP_CANVAS_TITLE"), menu.CanvasTitle.text);
             Assert.Equal(Translated("HTP_CATEGORY_TITLE_1"), menu.TextCategories[1].text);
 
