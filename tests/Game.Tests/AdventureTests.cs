@@ -185,9 +185,9 @@ namespace Game.Tests
             output = GameHost.Run(Player(), "wait 3", "call MainMenuScene.OnClickClassicMenu", "call MainMenuScene.OnClickClassicDaily", "wait 0.5",
                 "call CanvasRunEffectAventure.OnClickNext", "wait 1", "call TeamBuildingScene.OnClickNext", "wait 1",
                 "call PrepareAdventureScene.OnClickBack", "wait 1", "call TeamBuildingScene.OnClickBack", "wait 1",
-                "call MainMenuScene.ClickTeams", "wait 1");
+                "call MainMenuScene.ClickTeams", "wait 1", "call Input.PressKey Escape", "wait 1");
             string scenes = string.Join(",", output.Split('\n').Where(l => l.StartsWith("== scene ")).Select(l => l.Substring(9).Trim()));
-            Assert.EndsWith("MainMenu,TeamBuilding,PrepareAdventure,TeamBuilding,MainMenu,TeamsShop", scenes);
+            Assert.EndsWith("MainMenu,TeamBuilding,PrepareAdventure,TeamBuilding,MainMenu,TeamsShop,MainMenu", scenes);
             Assert.DoesNotContain("! ", output);
         }
 
