@@ -6,7 +6,7 @@ namespace TranslationUtlity
 {
     /// <summary>
     /// The texts of each language by key, and the language in use; the first language is used when
-    /// the one asked for has no texts.
+    /// the one asked for has no texts, and gives a text that the language in use lacks.
     /// </summary>
     public class TranslationData : ScriptableObject
     {
@@ -42,7 +42,7 @@ namespace TranslationUtlity
         /// </summary>
         public string GetTranslationFor(string key, params object[] args)
         {
-            string text = Current.Texts.TryGetValue(key, out string found) ? found : key;
+            string text = Current.Texts.TryGetValue(key, out string found) || Languages[0].Texts.TryGetValue(key, out found) ? found : key;
             return args.Length > 0 ? string.Format(text, args) : text;
         }
     }

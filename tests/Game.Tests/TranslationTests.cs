@@ -6,7 +6,7 @@ namespace Game.Tests
     public class TranslationTests
     {
         [Fact]
-        public void TextsComeFromTheChosenLanguageAndAMissingKeyShowsTheKey()
+        public void TextsComeFromTheChosenLanguageOrElseTheFirstAndAnUnknownKeyShowsTheKey()
         {
             GameHost.ResetEngine();
             TextMeshProUGUI text = GameHost.Make<TextMeshProUGUI>();
@@ -15,6 +15,7 @@ namespace Game.Tests
             TranslationBase.SetText(text, "YES");
             Assert.Equal("Oui", text.text);
             Assert.Equal("Guerrier", HeroesTranslation.GetClassName(HeroClass.Warrior));
+            Assert.Equal("Quit the game?", TranslationBase.Instance.GetTranslationFor("QUIT_GAME_ASK"));
 
             TranslationBase.Instance.ChangeLangage("XX");
             text.SetText("NO");
