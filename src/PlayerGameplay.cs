@@ -129,8 +129,9 @@ public class PlayerGameplay : MonoBehaviour
 
     public void AddTimePlayed()
     {
-        TimePlayed += Mathf.FloorToInt(Time.realtimeSinceStartup - m_timePlayedCounted);
-        m_timePlayedCounted = Time.realtimeSinceStartup;
+        int seconds = Mathf.FloorToInt(Time.realtimeSinceStartup - m_timePlayedCounted);
+        TimePlayed += seconds;
+        m_timePlayedCounted += seconds;
     }
 
     public void AddRunEffect(int runEffect)

@@ -208,6 +208,7 @@ public class SaveManager : MonoBehaviour
 
     public void SaveGlobal()
     {
+        PlayerGameplay.Instance.AddTimePlayed();
         SaveGlobal(PlayerGameplay.Instance.ToGlobalSave());
     }
 

@@ -65,6 +65,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachGlobalWriteAddsTheTimePlayedSinceTheLastOne()
+        {
+            Engine.Wait(2.5f);
+            m_saves.SaveGlobal();
+            Engine.Wait(1.6f);
+            m_saves.SaveGlobal();
+            Assert.Equal(4, m_saves.LoadGlobal().TimePlayed);
+        }
+
+        [Fact]
         public void CloudSaveWinsWithMoreCrownsOrALaterDate()
         {
             m_player.SetCrowns(5);
