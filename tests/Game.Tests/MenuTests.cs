@@ -130,7 +130,7 @@ namespace Game.Tests
             Assert.True(menu.ParentButtonsMain.gameObject.activeSelf && !menu.ParentButtonsCollection.gameObject.activeSelf);
 
             Click("call MainMenuScene.OnClickClassicMenu");
-            Assert.True(menu.ParentButtonsClassic.gameObject.activeSelf);
+            Assert.True(menu.ParentButtonsClassic.gameObject.activeSelf && !menu.ParentButtonsClassic.GetComponentInChildren<PastilleBtnIndicator>().Visual.activeSelf);
             Click("call Input.PressKey Escape");
             Assert.False(menu.ParentButtonsClassic.gameObject.activeSelf);
 
@@ -364,11 +364,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HowToPlayPagesWrapAroundInTheirCategory()
+        public void HowToPlayButtonOpensCategoriesWhosePagesWrapAround()
         {
             GameHost.StartGame(Player(0));
-            HowToPlayMenuCanvas menu = ResourcesManager.Instance.Instantiate<HowToPlayMenuCanvas>(ResourcesCollection.UI, ResourcesUI.CanvasHowToPlayMenu);
-            Engine.Frame();
+            Click("call MainMenuScene.ButtonHowToPlay.onClick.Invoke");
+            HowToPlayMenuCanvas menu = Live<HowToPlayMenuCanvas>();
             Assert.Equal(Translated("HTP_CANVAS_TITLE"), menu.CanvasTitle.text);
             Assert.Equal(Translated("HTP_CATEGORY_TITLE_1"), menu.TextCategories[1].text);
 
