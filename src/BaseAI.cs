@@ -81,8 +81,6 @@ public class BaseAI
     {
         var type = m_enemy.Informations.SpecialGameplayType;
         InitializeScene(type);
-        // Runs after the scene setup, so overrides see the hazards that were already created.
-        BackstageInitialisation();
     }
 
     public void InitializeScene(SpecialGameplayType type)
@@ -193,6 +191,8 @@ public class BaseAI
             // may have moved the board.
             heroGroup.SetDestinationsWithOffset(MainGameplay.Instance.Board.transform.localPosition.y);
         }
+        // Runs after the scene setup, so overrides see the hazards that were already created.
+        BackstageInitialisation();
     }
 
     protected void InitializeLavaBoard()

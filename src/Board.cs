@@ -207,9 +207,9 @@ public class Board : MonoBehaviour
     }
 
     /// <summary>
-    /// The edge case an attack from outside the board enters by: 0-2 the back row (attacks going
-    /// up), 3-5 the right column (going left), 6-8 the front row (going down), 9-11 the left column
-    /// (going right).
+    /// The edge case an attack from outside the board enters by, going round the board: 0-2 the back
+    /// row from the left (attacks going up), 3-5 the right column from the back (going left), 6-8 the
+    /// front row from the right (going down), 9-11 the left column from the front (going right).
     /// </summary>
     public BoardCase GetCaseAroundFromIndex(int index)
     {
@@ -225,10 +225,10 @@ public class Board : MonoBehaviour
         }
         else if (index < 9)
         {
-            return GetCaseAt(i, Size - 1);
+            return GetCaseAt(Size - 1 - i, Size - 1);
         }
 
-        return GetCaseAt(0, i);
+        return GetCaseAt(0, Size - 1 - i);
     }
 
     /// <summary>
@@ -264,8 +264,8 @@ public class Board : MonoBehaviour
     }
 
     /// <summary>
-    /// The four squares of four cases: index 0 bottom left, 1 bottom right, 2 top left, 3 top
-    /// right. The point is the corner the four cases share.
+    /// The four squares of four cases: index 0 bottom left, 1 bottom right, 2 top right, 3 top
+    /// left. The point is the corner the four cases share.
     /// </summary>
     public Vector3 Get4CasePoint(int index)
     {
@@ -286,7 +286,7 @@ public class Board : MonoBehaviour
     /// </summary>
     public void Get4CaseByPoint(ref BoardCase[] cases, int index)
     {
-        int x = index % 2;
+        int x = (index + index / 2) % 2;
         int y = index / 2;
 
         if (cases == null || cases.Length < 4)

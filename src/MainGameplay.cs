@@ -87,6 +87,7 @@ public class MainGameplay : MonoBehaviour
             if (m_currentEvent != null && m_currentEvent != value)
             {
                 m_currentEvent.Exit();
+                RemoveSpentSpecialEffect();
             }
             m_currentEvent = value;
         }
@@ -568,6 +569,7 @@ public class MainGameplay : MonoBehaviour
             }
         }
 
+        RemoveSpentSpecialEffect();
         if (m_specialEffect != null)
         {
             m_specialEffect.StartFight();
@@ -601,11 +603,6 @@ public class MainGameplay : MonoBehaviour
         {
             m_specialEffect.RemainingFight--;
             PlayerGameplay.Instance.CurrentBenedictionTurnRemaining = m_specialEffect.RemainingFight;
-
-            if (m_specialEffect.RemainingFight <= 0)
-            {
-                RemoveSpecialEffect();
-            }
         }
 
         SaveHeroes();
@@ -737,6 +734,18 @@ public class MainGameplay : MonoBehaviour
         m_specialEffect = null;
         PlayerGameplay.Instance.CurrentBenediction = 0;
         PlayerGameplay.Instance.CurrentBenedictionTurnRemaining = 0;
+    }
+
+    /// <summary>
+    /// An effect lasts through its last fight, reward included, and is gone at the next fight or
+    /// location.
+    /// </summary>
+    void RemoveSpentSpecialEffect()
+    {
+        if (m_specialEffect != null && m_specialEffect.RemainingFight <= 0)
+        {
+            RemoveSpecialEffect();
+        }
     }
 
     void RestoreSpecialEffect()

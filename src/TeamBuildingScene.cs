@@ -122,6 +122,9 @@ public class TeamBuildingScene : MonoBehaviour
 		SaveManager.Instance.CurrentRunSave.WorldDifficulty = ClassicWorldDifficulty;
 		SaveManager.Instance.CurrentRunSave.ItemsPowerPool = ClassicItemsPowerPool;
 		SaveManager.Instance.CurrentRunSave.RunEffectIndexes.Add(m_runEffects);
+		// A hardcore run is the harder mode, kept with the run's effects when it is resumed.
+		if (PlayerGameplay.Instance.IsHardCore && !m_runEffects.Contains((int)RunEffectType.HarderFight))
+			SaveManager.Instance.CurrentRunSave.RunEffectIndexes.Add((int)RunEffectType.HarderFight);
 		GameTools.LoadScene("TeamBuildingLeader");
 	}
 

@@ -80,9 +80,11 @@ namespace UnityEngine
         internal readonly MonoBehaviour m_owner;
         internal readonly IEnumerator m_root;
         readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        static int s_yields;
         object m_wait;
         int m_waitFrame;
         float m_waitUntil;
+        int m_yieldOrder;
         internal bool m_done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -90,6 +92,15 @@ namespace UnityEngine
             m_owner = owner;
             m_root = routine;
             m_stack.Push(routine);
+        }
+
+        /// <summary>
+        /// Timed waits resume after the others, by the time they end, then in the order they were
+        /// yielded.
+        /// </summary>
+        internal (float end, int order) ResumeOrder
+        {
+            get { return m_wait is WaitForSeconds ? (m_waitUntil, m_yieldOrder) : (float.NegativeInfinity, 0); }
         }
 
         internal void Stop()
@@ -156,6 +167,7 @@ namespace UnityEngine
                 }
                 m_wait = yielded;
                 m_waitFrame = Engine.s_frame;
+                m_yieldOrder = ++s_yields;
                 if (yielded is WaitForSeconds seconds)
                     m_waitUntil = Time.time + seconds.m_seconds;
                 if (yielded is CustomYieldInstruction custom && !custom.keepWaiting)

@@ -172,7 +172,7 @@ namespace UnityEngine
 
         static void RunCoroutines(Phase phase)
         {
-            foreach (Coroutine c in s_coroutines.ToList())
+            foreach (Coroutine c in s_coroutines.OrderBy(c => c.ResumeOrder).ToList())
                 if (!c.m_done)
                     c.Step(phase);
             s_coroutines.RemoveAll(c => c.m_done);

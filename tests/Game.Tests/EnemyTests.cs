@@ -36,9 +36,9 @@ namespace Game.Tests
         [Fact]
         public void HarderFightSetsUpItsArenaAndTheBeesBombsHurtTheGroupTheyFallOnUntilTheBeeDies()
         {
-            // On the map of seed 5 the first fight is a bomber bee; the harder-fight effect gives it
+            // On the map of seed 12 the first fight is a bomber bee; the harder-fight effect gives it
             // a layout of magic barriers.
-            RunSave run = GameHost.Team(5, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer);
+            RunSave run = GameHost.Team(12, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer);
             run.RunEffectIndexes.Add((int)RunEffectType.HarderFight);
             GameHost.StartRun(run);
             Click("call MainGameplayUI.OnClickGo");
@@ -85,7 +85,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FactoryGivesEveryEnemyTheAIItsDataNamesAndEveryAIClassServesAnEnemy()
+        public void HarderFightInTheLavaWorldLaysItsLava()
+        {
+            // On the lava world's map of seed 2 the first fight is a lava troll.
+            RunSave run = GameHost.Team(2, 1, HeroClass.Warrior);
+            run.WorldIndex = 3;
+            run.RunEffectIndexes.Add((int)RunEffectType.HarderFight);
+            GameHost.StartRun(run);
+            Click("call MainGameplayUI.OnClickGo");
+            Click("call LocationNodeTarget.OnClick");
+
+            Assert.Equal(EnemyType.LavaTroll, WaitEnemy().Informations.EnemyType);
+            Assert.All(MainGameplay.Instance.Board.Cases, c => Assert.IsType<LavaCaseEffect>(c.CurrentEffectOnTile));
+        }
+
+        [Fact]
+        public void FactoryGivesEveryEnemyTheAIItsDataNamesAndEveryAIClassServesAnEnemyThatAWorldHolds()
         {
             GameHost.ResetEngine();
             EnemyInformations informations = Resources.Load<GameObject>("Managers/EnemyInformations").GetComponent<EnemyInformations>();
@@ -104,6 +119,18 @@ namespace Game.Tests
             Type[] classes = typeof(BaseAI).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(BaseAI))).ToArray();
             Assert.Empty(classes.Except(served));
             Assert.Null(AIFactory.GetAI("AINoSuchEnemy", view));
+
+            // Each enemy of the bestiary is met in a world: in its fights, hard fights or boss, or
+            // as the hard version of one of them.
+            var met = new HashSet<EnemyType>();
+            foreach (WorldDefinition world in WorldsDefinitions.Instance.WorldsAvailable)
+            {
+                met.Add(world.Boss);
+                met.UnionWith(world.Fights.Select(f => f.Enemy));
+                met.UnionWith(world.HardFight.SelectMany(f => f.Enemies));
+            }
+            met.UnionWith(met.Select(e => informations.GetHardType(e, out _)).ToList());
+            Assert.Empty(informations.Enemies.Where(e => e.InBestiary && !met.Contains(e.EnemyType)).Select(e => e.EnemyType));
         }
 
         /// <summary>An AI whose attacks only note what they were asked to hit.</summary>
@@ -111,6 +138,7 @@ namespace Game.Tests
         {
             public readonly List<int> Cases = new List<int>();
             public readonly List<int> Arounds = new List<int>();
+            public readonly List<int> Squares = new List<int>();
 
             public RecordingAI(EnemyView enemy) : base(enemy)
             {
@@ -141,6 +169,12 @@ namespace Game.Tests
             protected override IEnumerator AttackAround(int index)
             {
                 Arounds.Add(index);
+                yield break;
+            }
+
+            protected override IEnumerator Attack4Case(int index)
+            {
+                Squares.Add(index);
                 yield break;
             }
         }
@@ -184,6 +218,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AttacksAimedAtAHeroRunAlongItsLineOrCoverItsSquare()
+        {
+            GameHost.StartRun(GameHost.Team(1234, 1, HeroClass.Warrior));
+            Board board = MainGameplay.Instance.Board;
+            HeroGroupView group = MainGameplay.Instance.PlayerGroups[0];
+            var ai = new RecordingAI(GameHost.Make<EnemyView>());
+
+            foreach (BoardCase heroCase in board.Cases)
+            {
+                board.Cases.ForEach(c => c.CurrentGroup = null);
+                heroCase.CurrentGroup = group;
+                ai.Arounds.Clear();
+                ai.Squares.Clear();
+                for (int i = 0; i < 8; i++)
+                {
+                    ai.Play(AISequenceAction.AttackAroundHero);
+                    ai.Play(AISequenceAction.Attack4CaseHero);
+                }
+                // 0-2 and 6-8 enter a column, 3-5 and 9-11 a row.
+                foreach (int index in ai.Arounds)
+                {
+                    BoardCase entry = board.GetCaseAroundFromIndex(index);
+                    Assert.Equal(index % 6 < 3 ? heroCase.X : heroCase.Y, index % 6 < 3 ? entry.X : entry.Y);
+                }
+                foreach (int square in ai.Squares)
+                {
+                    BoardCase[] cases = null;
+                    board.Get4CaseByPoint(ref cases, square);
+                    Assert.Contains(heroCase, cases);
+                }
+            }
+        }
+
+        [Fact]
         public void BossChangesPhaseOnlyBelowHalfLifeBehindAWarningThenFightsOnToItsDeath()
         {
             GameHost.StartRun(GameHost.Team(1234, 1, HeroClass.Archer, HeroClass.FireMagician, HeroClass.Healer));
@@ -191,8 +259,8 @@ namespace Game.Tests
             Click("call MainGameplayUI.OnClickDebugEvent");
             Engine.Wait(1f);
             Click("call DebugGameEventCanvas.ClickFights");
-            // The first world's fights: eight enemies, three hard fights, then its boss.
-            Click("call DebugGameEventCanvas.ClickEntry 11");
+            // The first world's fights: nineteen enemies, ten hard fights, then its boss.
+            Click("call DebugGameEventCanvas.ClickEntry 29");
             EnemyView toad = WaitEnemy();
             Assert.Equal(EnemyType.BossToad, toad.Informations.EnemyType);
             Func<bool> warning = () => Object.FindObjectsOfType(typeof(Transform)).Any(t => t.name.StartsWith("Phase2"));

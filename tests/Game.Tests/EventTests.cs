@@ -21,11 +21,11 @@ namespace Game.Tests
         // Maps of world 1: seed 42 leads from node 2 to a coin rain (node 5) and from node 3 to a
         // bomb rain (node 6); seed 2 from node 1 to the wounded traveller (node 4) and from node 8
         // to a fountain; seed 30 from node 1 to the crossroads (second marker); seed 1 from node 1
-        // to the volunteers' camp; seed 15 from node 1 to a plain fight; seed 87 from node 2 to an
-        // easy bomb rain (second marker).
+        // to the volunteers' camp; seeds 15 and 21 from node 1 to a plain fight (a spider, a goblin);
+        // seed 87 from node 2 to an easy bomb rain (second marker).
         static readonly LeaderGenerated Gauvin = new LeaderGenerated
         {
-            Type = 1, HeroClass = (int)HeroClass.Warrior, Name = "Sir Gauvin", Level = 1, Xp = 90, LifeMax = 100, Life = 100, Attack = 10,
+            Type = 1, HeroClass = (int)HeroClass.Warrior, Name = "Sir Gauvin", Level = 1, Xp = 75, LifeMax = 100, Life = 100, Attack = 10,
         };
 
         /// <summary>A player past the tutorials, resuming a run of warriors, archers and healers (two each, full life).</summary>
@@ -130,6 +130,15 @@ namespace Game.Tests
             Assert.All(coins, c => Assert.Equal(3, c.Gold));
             Assert.True(MainGameplay.Instance.PlayerUnits.Sum(u => u.Life) < MainGameplay.Instance.PlayerUnits.Sum(u => u.LifeMax));
 
+            // The easy rain's cannon shells land before their coins appear, all before the way on.
+            StartInProcess(87, 2);
+            Example.Clicks.Run("call LocationNodeTarget#2.OnClick");
+            Engine.Wait(1f);
+            Example.Clicks.Run("call CanvasEvent.ClickChoice 0");
+            Assert.True(Engine.WaitFor(() => MainGameplayUI.Instance.ButtonGo.activeSelf, 40f));
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(BulletAreaCase)));
+            Assert.Contains(MainGameplay.Instance.Board.Cases, c => c.CurrentItemOnTile is CoinBoardItem);
+
             string easyRefused = Resume(87, 2);
             string output = Play(easyRefused, "call LocationNodeTarget#2.OnClick", "wait 2", "call CanvasEvent.ClickChoice 1", "wait 1");
             Assert.Contains("ChooseEvent , 1, Take the other road", output);
@@ -210,11 +219,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BlessingAndCurseChangeTheNextFightsGoldAndCountDown()
+        public void BlessingAndCurseChangeTheGoldOfTheirLastFightAndCountDown()
         {
             int Gained(EventSpecialEffectType effect, out RunSave save)
             {
-                string folder = Resume(15, 1, r => { r.CurrentBenediction = (int)effect; r.CurrentBenedictionTurnRemaining = effect == EventSpecialEffectType.None ? 0 : 2; });
+                string folder = Resume(21, 1, r => { r.CurrentBenediction = (int)effect; r.CurrentBenedictionTurnRemaining = effect == EventSpecialEffectType.None ? 0 : 1; });
                 Play(folder, "call LocationNodeTarget.OnClick", "wait 17");
                 save = GameHost.RunOf(folder);
                 Assert.Single(save.Encounters);
@@ -228,8 +237,9 @@ namespace Game.Tests
             Assert.True(plain > 0);
             Assert.Equal(2 * plain, blessed);
             Assert.Equal(0, cursed);
-            Assert.Equal(1, blessedSave.CurrentBenedictionTurnRemaining);
-            Assert.Equal(1, cursedSave.CurrentBenedictionTurnRemaining);
+            // The reward of an effect's last fight still follows it.
+            Assert.Equal(0, blessedSave.CurrentBenedictionTurnRemaining);
+            Assert.Equal(0, cursedSave.CurrentBenedictionTurnRemaining);
         }
 
         [Fact]
@@ -281,7 +291,8 @@ namespace Game.Tests
             GlobalSave save = GameHost.GlobalOf(folder);
             Assert.Equal(100 + 5 + 10, save.Gems);
             LeaderGenerated leader = Assert.Single(save.LeadersUnlocked);
-            Assert.Equal(90 + 10 + 20, leader.Xp);
+            // The last encounter's experience crosses the next level's threshold.
+            Assert.Equal(75 + 10 + 20, leader.Xp);
             Assert.Equal(2, leader.Level);
             Assert.Empty(save.CollectionEnemies);
         }

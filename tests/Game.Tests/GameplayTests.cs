@@ -128,7 +128,7 @@ namespace Game.Tests
 
             string output = GameHost.Run(folder, ClassicRunFromTheMenu.Concat(new[]
             {
-                "call MainGameplayUI.OnClickGo", "call LocationNodeTarget#2.OnClick", "wait 15",
+                "call MainGameplayUI.OnClickGo", "call LocationNodeTarget#1.OnClick", "wait 15",
                 "call CanvasItemFound.OnClickClose", "wait 2",
             }).ToArray());
 
@@ -136,7 +136,7 @@ namespace Game.Tests
             Assert.Contains("Start FIGHT ENNEMY", output);
             Assert.DoesNotContain("Exception", output);
             RunSave run = GameHost.RunOf(folder);
-            Assert.Equal(2, run.NodeIndex);
+            Assert.Equal(1, run.NodeIndex);
             Assert.Equal(new[] { 0 }, run.NodesVisited);
             Assert.InRange(run.Gold, 10, 15);
             Encounter.EncounterType type = (Encounter.EncounterType)Assert.Single(run.Encounters).EncounterType;
@@ -180,10 +180,10 @@ namespace Game.Tests
         [Fact]
         public void DoubleFightRecordsAHardEncounterAndGivesAnItemOrMoreGold()
         {
-            int seed = Seed(n => n.Type == LocationNode.NodeType.DoubleFight, out GameHistoryData map, out LocationNode fight);
+            int seed = Seed(n => n.Type == LocationNode.NodeType.DoubleFight && n.Parameters[0] == (int)EnemyType.GobelinAssassin, out GameHistoryData map, out LocationNode fight);
             string folder = Saved(Before(map, fight, GameHost.Team(seed, 6, HeroClass.Warrior, HeroClass.Archer, HeroClass.FireMagician), out int target));
 
-            string output = GameHost.Run(folder, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 55",
+            string output = GameHost.Run(folder, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 30",
                 "call CanvasItemFound.OnClickClose", "wait 3");
 
             Assert.DoesNotContain("Exception", output);
@@ -200,7 +200,7 @@ namespace Game.Tests
         [Fact]
         public void ChoiceFightsGoOnOrStopAsChosen()
         {
-            int seed = Seed(n => IsEvent(n, GameEventType.TwoFightInARow) && n.NextNodes.Exists(IsFight), out GameHistoryData map, out LocationNode twoFights);
+            int seed = Seed(n => IsEvent(n, GameEventType.TwoFightInARow) && n.NextNodes.Exists(f => IsFight(f) && f.Parameters[0] == (int)EnemyType.Froggy), out GameHistoryData map, out LocationNode twoFights);
             RunSave before = Before(map, twoFights, GameHost.Team(seed, 6, RangedTeam), out int target);
 
             string fightOn = Saved(before);

@@ -227,7 +227,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClassicAndHardcoreAreBoughtWithGemsAndOpenTeamBuilding()
+        public void ClassicAndHardcoreAreBoughtWithGemsAndHardcoreStartsAHarderRun()
         {
             string folder = WriteSave(GameHost.NewSaveFolder(), Player(2500));
 
@@ -239,8 +239,10 @@ namespace Game.Tests
                 "wait 0.6",
                 "call MainMenuScene.OnClickClassicHardCore",
                 "wait 0.5",
-                "call TeamBuildingScene.OnClickBack",
-                "wait 0.5");
+                "call TeamBuildingScene.OnClickNext",
+                "wait 1",
+                "call TeamBuildingLeaderScene.OnClickNext",
+                "wait 2");
 
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("Analytics UnlockClassic", output);
@@ -249,6 +251,11 @@ namespace Game.Tests
             Assert.Equal(500, save.Gems);
             Assert.True(save.HardcoreModeUnlocked);
             Assert.False(save.ClassicModeUnlocked);
+            // A hardcore run is the harder mode, also when it is resumed at start-up.
+            RunSave run = GameHost.RunOf(folder);
+            Assert.Contains((int)RunEffectType.HarderFight, run.RunEffectIndexes);
+            GameHost.StartRun(run);
+            Assert.True(MainGameplay.Instance.EnemyHarder);
         }
 
         [Fact]

@@ -37,7 +37,7 @@ namespace Game.Tests
             Assert.True(leader.Xp > 0 || leader.Level > 1);
             Assert.Equal(2, save.CurrentAdventure);
             Assert.Equal(2, save.CollectionEnemies.Single(e => e.Type == (int)EnemyType.BossToad).KillCount);
-            Assert.Equal(1, save.CollectionEnemies.Single(e => e.Type == (int)EnemyType.Bat).KillCount);
+            Assert.Equal(1, save.CollectionEnemies.Single(e => e.Type == (int)EnemyType.DoubleChicken).KillCount);
             int summonPrice = Resources.Load<GameObject>("UI/ShopCanvas").GetComponent<ShopCanvas>().PriceLootBoxes[0];
             Assert.Equal(save.GemsSinceInstall - summonPrice, save.Gems);
             Assert.True(save.Gems > 0);
