@@ -130,7 +130,7 @@ namespace Game.Tests
             Assert.All(coins, c => Assert.Equal(3, c.Gold));
             Assert.True(MainGameplay.Instance.PlayerUnits.Sum(u => u.Life) < MainGameplay.Instance.PlayerUnits.Sum(u => u.LifeMax));
 
-            // The easy rain's cannon shells land before their coins appear, all before the way on.
+            // The easy rain's cannon shells have all landed, leaving coins, when the way on is shown.
             StartInProcess(87, 2);
             Example.Clicks.Run("call LocationNodeTarget#2.OnClick");
             Engine.Wait(1f);
