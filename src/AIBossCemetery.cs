@@ -457,7 +457,7 @@ public class AIBossCemetery: BaseAI
     private BulletHeadColor CreateHead(QueenView queen, BoardCase boardCase)
     {
         BulletHeadColor head = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BulletHeadColor).GetComponent<BulletHeadColor>();
-        head.SetDamage(GetDamage(Attack.AttackValue));
+        head.SetDamage(GetDamage(HeadDamage));
         head.Speed = HeadSpeed;
         head.Damager.DamageInterval = DelayHeadDamage;
         head.SetCase(boardCase);
