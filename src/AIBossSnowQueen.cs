@@ -243,7 +243,8 @@ public class AIBossSnowQueen : BaseAI
 		// Snowball blocks are removed 2 s after the storm, and the list is cleared so later casts
 		// start empty.
 		foreach (MoveableBoardItem moveable in m_moveables)
-			GameObject.Destroy(moveable.gameObject);
+			if (moveable != null)
+				GameObject.Destroy(moveable.gameObject);
 
 		m_moveables.Clear();
 	}
