@@ -149,9 +149,10 @@ public class AIBossToad : BaseAI
 						// Random.Range with int arguments returns -2, -1, 0 or 1, so the sideways
 						// offset is a whole number.
 						float Offset = Random.Range(-2, 2);
-						// A group hit on several of the 40 ticks is added each time, so it can be
-						// relocated and damaged more than once.
-						groups.Add(boardcase.CurrentGroup);
+						// A group hit on several of the 40 ticks is added only once, so it is
+						// relocated and damaged a single time.
+						if (!groups.Contains(boardcase.CurrentGroup))
+							groups.Add(boardcase.CurrentGroup);
 						boardcase.CurrentGroup.StartStun();
 						boardcase.CurrentGroup.MoveFly(new Vector3(Offset, -2, 0), 0.5f);
 					}
