@@ -60,8 +60,10 @@ public class AIFrog : BaseAI {
         //on spawn la cible au dessus de la case correspondante.
         CreateTarget( targetCase.transform.position, ResourcesFight.TargetAnimation, 1f );
 
-        // Unlike the calls inside the loop, this one has no null check on m_enemy.
-        m_enemy.PlayAction( "Attack", false );
+        // Like the calls inside the loop, this one checks m_enemy for null.
+        if (m_enemy != null) {
+            m_enemy.PlayAction( "Attack", false );
+        }
 
         yield return new WaitForSeconds( 1.2f );
         foreach (Bullet bullet in bullets) {
