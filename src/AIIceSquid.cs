@@ -148,7 +148,10 @@ public class AIIceSquid : BaseAI
         if (currentGroup != null)
         {
             yield return new WaitForSeconds(0.3f);
-            boardCase = MainGameplay.Instance.Board.GetFreeCase();
+            // With no free case left, the group goes back to the case it was grabbed from.
+            BoardCase freeCase = MainGameplay.Instance.Board.GetFreeCase();
+            if (freeCase != null)
+                boardCase = freeCase;
             currentGroup.MoveFly(boardCase, 0.1f);
             currentGroup.ShowRenderer();
             currentGroup.ShowBars();
