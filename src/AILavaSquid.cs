@@ -189,9 +189,11 @@ public class AILavaSquid : BaseAI
         if (currentGroup != null)
         {
             yield return new WaitForSeconds(0.3f);
-            // The hero lands on a random free case and takes damage only after the landing
-            // movement ends.
-            firstCase = MainGameplay.Instance.Board.GetFreeCase();
+            // The hero lands on a random free case, or back on the case it was grabbed from when
+            // none is left, and takes damage only after the landing movement ends.
+            BoardCase freeCase = MainGameplay.Instance.Board.GetFreeCase();
+            if (freeCase != null)
+                firstCase = freeCase;
             currentGroup.MoveFly(firstCase, 0.1f);
             currentGroup.ShowRenderer();
             currentGroup.ShowBars();
@@ -221,7 +223,7 @@ public class AILavaSquid : BaseAI
     {
         yield return new WaitForSeconds(1f);
 
-        for (int i = 2; i >= y; i--)
+        for (int i = 2; i >= Mathf.Max(y, 0); i--)
         {
             int boardCase = MainGameplay.Instance.Board.GetCaseIndex(rnd, i);
             // Skips steam already hidden so the Hide animation does not replay.
