@@ -126,6 +126,7 @@ public class AIPawn : BaseAI {
     private void FreeCase() {
         if (m_currentCase != null) {
             m_currentCase.Blocked = false;
+            m_currentCase = null;
         }
     }
 
@@ -134,7 +135,7 @@ public class AIPawn : BaseAI {
             return;
         }
 
-        // An already blocked case is not taken, and m_currentCase keeps its old value.
+        // An already blocked case is not taken, and the pawn holds no case.
         if (boardCase.Blocked == false) {
             boardCase.Blocked = true;
             m_currentCase = boardCase;
