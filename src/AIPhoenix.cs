@@ -302,7 +302,7 @@ public class AIPhoenix : BaseAI {
                 }
             } else {
                 m_laserImpact.SetActive(false);
-                m_laserBeam.DrawLaser(m_laserBeam.transform.position, laserDir * 2);
+                m_laserBeam.DrawLaser(m_laserBeam.transform.position, (Vector2)m_laserBeam.transform.position + laserDir * 2);
             }
 
             yield return new WaitForEndOfFrame();
