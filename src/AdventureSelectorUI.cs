@@ -72,6 +72,7 @@ public class AdventureSelectorUI : MonoBehaviour
 		if (infos.Composition.Classes.Length > 1)
 		{
 			Class2.sprite = HeroInformations.Instance.GetDefaultSprite(infos.Composition.Classes[1]);
+			Class2.enabled = true;
 		}
 		else
 		{
@@ -80,6 +81,7 @@ public class AdventureSelectorUI : MonoBehaviour
 		if (infos.Composition.Classes.Length > 2)
 		{
 			Class3.sprite = HeroInformations.Instance.GetDefaultSprite(infos.Composition.Classes[2]);
+			Class3.enabled = true;
 		}
 		else
 		{
