@@ -112,10 +112,14 @@ public class CanvasEvent : MonoBehaviour
             // A choice the player can't afford is still shown, but its button is disabled and
             // darkened. With four available choices, slot 2 is left alone here, so an unaffordable
             // choice can still take the third slot undarkened.
-            if (!CheckConsequenceAvailable(choice))
+            if (!CheckConsequenceAvailable(choice) &&
+                (choice.Condition != GameEventChoiceCondition.ClassCondition || GameplayTools.HasClass(choice.ClassCondition)))
             {
                 if (consequenceIndex == 2 && availableChoiceCount == 4)
+                {
+                    ++choiceIndex;
                     continue;
+                }
 
                 Buttons[consequenceIndex].GetComponent<Button>().enabled = false;
                 GraphicsTool.DarkenUIAllChildTextBlack(Buttons[consequenceIndex].transform);
