@@ -579,7 +579,6 @@ public class CanvasGameOver : MonoBehaviour {
 
     private void VideoSuccessXP() {
         StartCoroutine(ShowXPWon());
-        StartCoroutine(ShowXPWon());
     }
 
     float m_speedFactor = 1f;
