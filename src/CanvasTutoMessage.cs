@@ -62,6 +62,7 @@ public class CanvasTutoMessage : MonoBehaviour
 		LittleArrow.SetActive(m_clickToDestroy);
 		m_textToDisplay = text;
 		m_currentIndex = 1;
+		m_clicked = false;
 		Text.text = string.Empty;
 		ShowGuard();
 		m_coroutine = StartCoroutine(ShowText());
