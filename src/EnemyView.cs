@@ -262,6 +262,9 @@ public class EnemyView : UnitView
     {
         // The cell is freed at once, before the death animation, so other enemies can use it.
         AIManager.Instance.UnLockCell(CurrentCell);
+        m_stunTimer = null;
+        foreach (ActorView v in m_actors)
+            v.enabled = true;
         StartCoroutine(KillEnumerator());
         HideShadow();
 
@@ -425,7 +428,8 @@ public class EnemyView : UnitView
             yield return new WaitForEndOfFrame();
         }
 
-        m_stunTimer = time;
+        if (Life > 0)
+            m_stunTimer = time;
 
     }
 
