@@ -126,7 +126,7 @@ public class GameStartScreen : MonoBehaviour {
 
         SoundsManager.PlayMusic(MusicListManager.Instance.MusicMenu);
         SoundsManager.PlayMusic("event:/MUSIC/MUS_Intro_01", false, false, true);
-		// Music changes are locked until a skip, so the intro track is not replaced mid-cinematic.
+		// Music changes are locked until the cinematic ends or is skipped, so the intro track is not replaced mid-cinematic.
 		SoundsManager.CanChangeMusic = false;
 
         m_soundInstances.Add(SoundsManager.PlaySound("event:/SFX/SplashScreen/SFX_Intro_Part1_01"));
@@ -169,6 +169,7 @@ public class GameStartScreen : MonoBehaviour {
 		}
 		
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;
+		SoundsManager.CanChangeMusic = true;
 		gameObject.SetActive(false);
 	}
 
