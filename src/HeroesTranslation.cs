@@ -39,7 +39,7 @@ public static class HeroesTranslation
 
     public static string GetLeaderBaseCapacityName(HeroClass heroClass)
     {
-        return TranslationBase.Instance.GetTranslationFor(string.Format("CLASS_{0}_LEADER_BASE_CAPACITY_NAME  ", heroClass.ToString().ToUpper()));
+        return TranslationBase.Instance.GetTranslationFor(string.Format("CLASS_{0}_LEADER_BASE_CAPACITY_NAME", heroClass.ToString().ToUpper()));
     }
 
     /// <summary>
