@@ -115,7 +115,7 @@ public class LaserBeam : MonoBehaviour {
         triangles[0] = 0; triangles[1] = 2; triangles[2] = 1;
         triangles[3] = 0; triangles[4] = 3; triangles[5] = 2;
         triangles[6] = 5; triangles[7] = 3; triangles[8] = 0;
-        triangles[9] = 5; triangles[10] = 3; triangles[11] = 6;
+        triangles[9] = 5; triangles[10] = 6; triangles[11] = 3;
         triangles[12] = 4; triangles[13] = 6; triangles[14] = 5;
         triangles[15] = 4; triangles[16] = 7; triangles[17] = 6;
 
