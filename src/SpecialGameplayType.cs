@@ -13,9 +13,9 @@ public enum SpecialGameplayType
     ExclusiveEnvironment,
     Barrier_10_8_1,
     Barrier_5_3_1,
-    Barrier_10_5_6,
+    Barrier_10_5_6 = 16,
     /// <summary>
-    /// Pinned at 13, its own position. Inserting a member above it would silently give two members
+    /// Pinned at 13; Barrier_10_5_6 takes the next unused value, 16. Inserting a member above it would silently give two members
     /// the value 13.
     /// </summary>
     Barrier_2_3_9 = 13,

@@ -95,8 +95,15 @@ namespace Game.Tests
             Click("call MainGameplayUI.OnClickGo");
             Click("call LocationNodeTarget.OnClick");
 
-            Assert.Equal(EnemyType.LavaTroll, WaitEnemy().Informations.EnemyType);
+            EnemyView troll = WaitEnemy();
+            Assert.Equal(EnemyType.LavaTroll, troll.Informations.EnemyType);
             Assert.All(MainGameplay.Instance.Board.Cases, c => Assert.IsType<LavaCaseEffect>(c.CurrentEffectOnTile));
+
+            // Each barrier layout that a harder fight may draw stands on its own inter-cases.
+            var before = Object.FindObjectsOfType(typeof(MagicBarrier)).ToList();
+            troll.GetAI().InitializeScene(SpecialGameplayType.Barrier_2_3_9);
+            var laid = Object.FindObjectsOfType(typeof(MagicBarrier)).Except(before).Select(b => ((MagicBarrier)b).transform.position);
+            Assert.Equal(new[] { 2, 3, 9 }.Select(MainGameplay.Instance.Board.GetInterCase), laid);
         }
 
         [Fact]
