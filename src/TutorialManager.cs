@@ -222,6 +222,10 @@ public class TutorialManager : MonoBehaviour
                 }
             }
         }
+        else
+        {
+            m_timerSpellNotUsed = 0.0f;
+        }
     }
 
     private void CheckSpellUsed()
@@ -325,15 +329,18 @@ public class TutorialManager : MonoBehaviour
         CanvasTutoMessage message = s_canvasTuto;
 
         // Stops waiting if another caller hides or replaces the message, since s_canvasTuto
-        // becomes null.
-        while (s_canvasTuto != null && !message.TextDisplayed())
+        // then no longer refers to it.
+        while (s_canvasTuto == message && !message.TextDisplayed())
         {
             yield return new WaitForEndOfFrame();
         }
 
-        if (s_canvasTuto != null && s_canvasTuto.ClickToDestroy)
+        if (s_canvasTuto != message)
+            yield break;
+
+        if (s_canvasTuto.ClickToDestroy)
         {
-            while(s_canvasTuto != null && !s_canvasTuto.Clicked)
+            while(s_canvasTuto == message && !s_canvasTuto.Clicked)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -343,7 +350,8 @@ public class TutorialManager : MonoBehaviour
             yield return new WaitForSeconds(timer);
         }
 
-        HideTutoMessage();
+        if (s_canvasTuto == message)
+            HideTutoMessage();
     }
 
     /// <summary>
