@@ -80,16 +80,16 @@ internal class VampyrBehavior : BaseClassBehavior {
         if (m_lifeStealOnSpell)
         {
             float health = (bullet.Damage * (MainGameplay.Instance.Datas.VampyrSelfHealPercent[m_lifeStealOnSpellDataIndex] / 100f)) - damageToAlly;
-            // Abs makes the value never negative, so the health below zero branch is never taken
-            // and the result always heals.
-            health = Mathf.Floor(Mathf.Abs(health));
+            // The magnitude is rounded down and the sign kept, so a net loss damages the group
+            // and a net gain heals it.
+            health = Mathf.Sign(health) * Mathf.Floor(Mathf.Abs(health));
             if (health < 0)
             {
                 foreach (HeroView unitView in groupVampyr.Units)
                 {
                     if (unitView.Life > MainGameplay.Instance.Datas.VampyrSpellAllyDamage)
                     {
-                        unitView.Hit(health, HitType.FightNormal, true);
+                        unitView.Hit(-health, HitType.FightNormal, true);
                     }
                 }
             }
