@@ -131,7 +131,11 @@ public class AIFroggy : BaseAI {
                 yield return new WaitForSeconds( 0.25f );
                 // The swallowed group is placed on a free case, and damage is applied only after
                 // it has finished moving there.
-                boardCase = MainGameplay.Instance.Board.GetFreeCase();
+                // With no free case left, the group goes back to the case it was grabbed from.
+                BoardCase freeCase = MainGameplay.Instance.Board.GetFreeCase();
+                if (freeCase != null) {
+                    boardCase = freeCase;
+                }
                 currentGroup.MoveFly( boardCase, 0.1f );
                 currentGroup.ShowRenderer();
                 currentGroup.ShowBars();
