@@ -105,7 +105,7 @@ public class AchievementDescriptionUI : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int position = 0;
 		if (AdventureManager.Instance == null || AdventureManager.Instance.CurrentAdventure == null)
 		{
 			// With no current adventure there is nothing to show, so the card hides itself.
@@ -116,25 +116,25 @@ public class AchievementDescriptionUI : MonoBehaviour
 		// it showed before.
 		foreach (AchievementInstance achievement in AdventureManager.Instance.CurrentAdventure.Achievements)
 		{
-			if (num == Index)
+			if (position == Index)
 			{
 				Initialize(achievement, Index);
 				break;
 			}
-			num++;
+			position++;
 		}
 	}
 
 	public void Initialize(AchievementInstance achievement, int index)
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool completed = false;
+		bool failed = false;
 		StarFilled.SetActive(false);
 		// Done and JustDone both count as complete; JustDone defers the star to the crown
 		// animation instead of showing it now.
 		if (AchievementsManager.Instance.GetAchievementCompletion(index) == AchievementCompletion.Done || AchievementsManager.Instance.GetAchievementCompletion(index) == AchievementCompletion.JustDone)
 		{
-			flag = true;
+			completed = true;
 			if (!OnAwake && Background != null && CompletedBackground != null)
 			{
 				Background.sprite = CompletedBackground;
@@ -154,17 +154,17 @@ public class AchievementDescriptionUI : MonoBehaviour
 		}
 		else if (MainGameplay.Instance != null && AchievementsManager.Instance.GetAchievementCompletion(index) == AchievementCompletion.Fail)
 		{
-			flag2 = true;
+			failed = true;
 		}
 		SetDescriptionText(achievement);
-		if (flag)
+		if (completed)
 		{
 			ProgressBar.sprite = ProgressBarDoneSprite;
 			TranslationBase.SetText(ProgressText, "ACV_COMPLETE");
 		}
 		else if (achievement.Value == 0)
 		{
-			if (flag2)
+			if (failed)
 			{
 				TranslationBase.SetText(ProgressText, "ACV_FAILED");
 				ProgressBar.sprite = ProgressBarFailedSprite;
@@ -177,21 +177,20 @@ public class AchievementDescriptionUI : MonoBehaviour
 		}
 		else
 		{
-			int num = 0;
 			// OnAwake cards read the in-run temporary progress; the others read the saved
 			// progress.
-			num = ((!OnAwake) ? AchievementsManager.Instance.ProgressTracker.GetAchievementProgress(achievement.Type) : AchievementsManager.Instance.ProgressTracker.GetAchievementTemporaryProgress(achievement.Type));
-			TranslationBase.SetTextAlreadyTranslated(ProgressText, num + " / " + achievement.Value);
+			int progress = ((!OnAwake) ? AchievementsManager.Instance.ProgressTracker.GetAchievementProgress(achievement.Type) : AchievementsManager.Instance.ProgressTracker.GetAchievementTemporaryProgress(achievement.Type));
+			TranslationBase.SetTextAlreadyTranslated(ProgressText, progress + " / " + achievement.Value);
 			// Maps progress onto a sprite index, capped below the last sprite so the full bar is
 			// reserved for reaching the target. Example: 6 sprites, progress 3 of 10 gives 1.8,
 			// index 1; progress 12 of 10 is capped at 4, then set to 5 by the target check.
-			float num2 = (float)num * (float)ProgressBarSprites.Length / achievement.Value;
-			num2 = Mathf.Clamp(num2, 0f, ProgressBarSprites.Length - 2);
+			float barIndex = (float)progress * ProgressBarSprites.Length / achievement.Value;
+			barIndex = Mathf.Clamp(barIndex, 0f, ProgressBarSprites.Length - 2);
 			// For "at most" achievements the bar is mirrored and empty while still within the
 			// limit, and shows the failed sprite once the limit is exceeded.
 			if (achievement.LessThanValue)
 			{
-				if (num <= achievement.Value)
+				if (progress <= achievement.Value)
 				{
 					ProgressBar.transform.localScale = new Vector3(-1f, 1f, 1f);
 					ProgressBar.sprite = ProgressBarSprites[0];
@@ -204,11 +203,11 @@ public class AchievementDescriptionUI : MonoBehaviour
 			}
 			else
 			{
-				if (num >= achievement.Value)
+				if (progress >= achievement.Value)
 				{
-					num2 = ProgressBarSprites.Length - 1;
+					barIndex = ProgressBarSprites.Length - 1;
 				}
-				ProgressBar.sprite = ProgressBarSprites[(int)num2];
+				ProgressBar.sprite = ProgressBarSprites[(int)barIndex];
 			}
 		}
 		TranslationBase.SetText(Reward, achievement.Reward + " Gems");
