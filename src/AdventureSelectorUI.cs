@@ -56,15 +56,13 @@ public class AdventureSelectorUI : MonoBehaviour
 		Class3.color = Color.white;
 		BossIndicator.SetActive(false);
 		GetComponent<Button>().interactable = true;
-		Image[] backgroundStarSprites = BackgroundStarSprites;
-		foreach (Image image in backgroundStarSprites)
+		foreach (Image backgroundStar in BackgroundStarSprites)
 		{
-			image.color = Color.white;
+			backgroundStar.color = Color.white;
 		}
-		Image[] starSprites = StarSprites;
-		foreach (Image image2 in starSprites)
+		foreach (Image star in StarSprites)
 		{
-			image2.gameObject.SetActive(false);
+			star.gameObject.SetActive(false);
 		}
 		// The composition must hold at least one class; a second or third icon is hidden when
 		// absent.
@@ -94,17 +92,17 @@ public class AdventureSelectorUI : MonoBehaviour
 		AdventureState adventureState = AchievementsManager.Instance.GetAdventureState(infos.LevelIndex);
 		if (adventureState != null)
 		{
-			int num = 0;
+			int stars = 0;
 			foreach (AchievementState achievement in adventureState.Achievements)
 			{
 				// Completion states 2 and 3 each earn one star; StarSprites needs at least as many
 				// entries as achievements counted.
 				if (achievement.CompletionState == 3 || achievement.CompletionState == 2)
 				{
-					num++;
+					stars++;
 				}
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < stars; j++)
 			{
 				StarSprites[j].gameObject.SetActive(true);
 			}
