@@ -61,15 +61,14 @@ public class DragSlot : MonoBehaviour, IDropHandler, IPointerClickHandler, IEven
 			return;
 		}
 		Debug.Log("on drop " + ((!newItem.IsRelic) ? "item" : "relic"));
-		bool flag = false;
+		bool handled = false;
 		// Dropping a relic swaps it with a relic already held in any class inventory slot.
 		if (newItem.IsRelic)
 		{
 			if (!TrashCan)
 			{
 				DragSlot dragSlot = null;
-				bool flag2 = HasRelic(newItem, ref dragSlot);
-				if (flag2)
+				if (HasRelic(newItem, ref dragSlot))
 				{
 					dragSlot.Item.NewSlot = true;
 					DragItem item = dragSlot.Item;
@@ -77,17 +76,17 @@ public class DragSlot : MonoBehaviour, IDropHandler, IPointerClickHandler, IEven
 					item.SwitchSucces();
 					dragSlot.SetItem(newItem);
 					newItem.NewSlot = true;
-					flag = true;
+					handled = true;
 				}
 			}
 		}
 		else if (Main && m_dragItem != null && m_dragItem.IsRelic && HasRelic(newItem))
 		{
-			flag = true;
+			handled = true;
 		}
 		// Default move: any current occupant goes to the incoming item's old slot, then the new
 		// item is placed here.
-		if (!flag && newItem != m_dragItem)
+		if (!handled && newItem != m_dragItem)
 		{
 			if (m_dragItem != null)
 			{
