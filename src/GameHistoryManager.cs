@@ -326,9 +326,9 @@ public class GameHistoryManager
         }
 
         m_links.Clear();
-        int i1 = 0;
+        int linkIndex = 0;
 
-        // i1 counts only active links, so it stays in step with m_links, which holds only the
+        // linkIndex counts only active links, so it stays in step with m_links, which holds only the
         // links added here.
         foreach (GameObject link in gameHistoryData.CurrentNode.View.Links)
         {
@@ -336,8 +336,8 @@ public class GameHistoryManager
             {
                 link.transform.SetAsLastSibling();
                 m_links.Add(link.GetComponentInChildren<SpriteAnimation>());
-                m_links[i1].enabled = true;
-                i1++;
+                m_links[linkIndex].enabled = true;
+                linkIndex++;
             }
         }
 
