@@ -129,9 +129,8 @@ public class AIFroggy : BaseAI {
                 yield return new WaitForSeconds( 0.25f );
                 BaseGameEvent.ShakeCameraLittle( 0 );
                 yield return new WaitForSeconds( 0.25f );
-                // The swallowed group is placed on a free case, and damage is applied only after
-                // it has finished moving there.
-                // With no free case left, the group goes back to the case it was grabbed from.
+                // The swallowed group is placed on a free case, or back on its own case when none
+                // is left, and damage is applied only after it has finished moving there.
                 BoardCase freeCase = MainGameplay.Instance.Board.GetFreeCase();
                 if (freeCase != null) {
                     boardCase = freeCase;
