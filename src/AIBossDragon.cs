@@ -257,13 +257,12 @@ public class AIBossDragon : BaseAI
 	private void MoveGroupClaw(List<int> caseIndexes, bool left)
 	{
 		int gap = left ? 1 : -1;
-		// This flag is reset for each tile, so every tile in the column moves only after its own
-		// neighbour check.
-		bool cachedCase = false;
 
 		foreach (int item in caseIndexes)
 		{
-			cachedCase = false;
+			// Set anew for each tile, so every tile in the column moves only after its own
+			// neighbour check.
+			bool cachedCase = false;
 			BoardCase boardCase = MainGameplay.Instance.Board.Cases[item];
 
 			if (boardCase != null)
