@@ -77,12 +77,12 @@ public class AIRoulette : BaseAI
         yield return new WaitForSeconds(DelayColorTarget);
         if (rng > 0)
         {
-            // The blue animation attacks m_redCases, the even indices.
-            StartRoutine(AttackCases(m_redCases));
+            // The blue animation attacks m_blackCases, the blue odd indices.
+            StartRoutine(AttackCases(m_blackCases));
         }
         else
         {
-            StartRoutine(AttackCases(m_blackCases));
+            StartRoutine(AttackCases(m_redCases));
         }
         
         // The bombs run as separate coroutines, so the turn ends after this wait, not after they

@@ -107,6 +107,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RouletteBombsTheCasesOfTheColourItLights()
+        {
+            // On the fifth world's map of seed 3 the first fight is a roulette.
+            RunSave run = GameHost.Team(3, 6, HeroClass.Warrior);
+            run.WorldIndex = 4;
+            GameHost.StartRun(run);
+            Click("call MainGameplayUI.OnClickGo");
+            Click("call LocationNodeTarget.OnClick");
+            EnemyView roulette = WaitEnemy();
+            Assert.Equal(EnemyType.Roulette, roulette.Informations.EnemyType);
+
+            Func<string, List<SpriteRenderer>> named = name => Object.FindObjectsOfType(typeof(SpriteRenderer)).Cast<SpriteRenderer>().Where(s => s.name.StartsWith(name)).ToList();
+            string lit = null;
+            List<SpriteRenderer> targets = null;
+            Assert.True(Engine.WaitFor(() =>
+            {
+                string state = roulette.GetComponentInChildren<ActorView>().CurrentState?.Name;
+                lit = state == "IdleBlue" || state == "IdlePurple" ? state : lit;
+                return lit != null && (targets = named("TargetNaval")).Count > 0;
+            }, 20f));
+
+            Color colour = lit == "IdleBlue" ? new Color32(46, 221, 255, 255) : new Color32(255, 46, 248, 255);
+            var litCases = named("TwisterColor").Where(i => i.color == colour).Select(i => i.transform.position);
+            Assert.Equal(litCases.OrderBy(p => p.x).ThenBy(p => p.y), targets.Select(t => t.transform.position).OrderBy(p => p.x).ThenBy(p => p.y));
+        }
+
+        [Fact]
         public void FactoryGivesEveryEnemyTheAIItsDataNamesAndEveryAIClassServesAnEnemyThatAWorldHolds()
         {
             GameHost.ResetEngine();
