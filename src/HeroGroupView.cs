@@ -477,13 +477,11 @@ public class HeroGroupView : MonoBehaviour
     #region Fight
 
     /// <summary>
-    /// Called by MainGameplay when a fight starts: the class and the group's capacities act. An
-    /// invincibility given during the last fight (a choice event left on retreat) ends.
+    /// Called by MainGameplay when a fight starts: the class and the group's capacities act.
     /// </summary>
     public void StartFight()
     {
         m_inFight = true;
-        m_invincible = false;
         m_attackTimer = Random.Range(0.1f, AttackInterval * 0.5f);
         m_classBehavior.StartFight(this);
         GroupInstance instance = GetGroupInstance();

@@ -58,19 +58,20 @@ internal class TwoFightInARow : BaseFightGameEvent
             yield return new WaitForEndOfFrame();
         }
 
+        foreach (var item in MainGameplay.Instance.PlayerGroups)
+        {
+            item.SetInvincibility(false);
+        }
+
         // Only the first consequence of the chosen option is checked for abandoning.
         if (message.Choice.Consequences[0].ConsequenceType == GameEventConsequenceType.Continue)
         {
             HideLifeBars();
+            StopFight();
             CleanFight();
             // Abandoning skips the second fight, the encounter record and the rewards.
             manager.ShowNextLocation();
             yield break;
-        }
-
-        foreach (var item in MainGameplay.Instance.PlayerGroups)
-        {
-            item.SetInvincibility(false);
         }
 
         MainGameplay.Instance.ResumeFight();

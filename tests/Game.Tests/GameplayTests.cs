@@ -211,12 +211,17 @@ namespace Game.Tests
             Assert.Equal(twoFights.Parameters.Skip(2).Take(2), both.Enemies);
             Assert.True(GameHost.RunOf(fightOn).Gold >= 10);
 
-            string retreat = Saved(before);
+            RunSave blessed = before.Clone();
+            blessed.CurrentBenediction = (int)EventSpecialEffectType.MaledictionNoGold;
+            blessed.CurrentBenedictionTurnRemaining = 2;
+            string retreat = Saved(blessed);
             GameHost.Run(retreat, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
                 "call CanvasEvent.ClickChoice 1", "wait 3");
             Assert.Empty(GameHost.RunOf(retreat).Encounters);
             Assert.Equal(0, GameHost.RunOf(retreat).Gold);
             Assert.Equal(twoFights.Id, GameHost.RunOf(retreat).NodeIndex);
+            // The fight left on retreat is stopped, so it counts as one of the curse's fights.
+            Assert.Equal(1, GameHost.RunOf(retreat).CurrentBenedictionTurnRemaining);
             // The heroes, safe while the choice was open, are hit again in the next fight.
             string nextFight = Saved(before);
             GameHost.Run(nextFight, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
