@@ -212,7 +212,7 @@ namespace Game.Tests
             Assert.True(GameHost.RunOf(fightOn).Gold >= 10);
 
             RunSave blessed = before.Clone();
-            blessed.CurrentBenediction = (int)EventSpecialEffectType.MaledictionNoGold;
+            blessed.CurrentBenediction = (int)EventSpecialEffectType.MaledictionHideLifeBar;
             blessed.CurrentBenedictionTurnRemaining = 2;
             string retreat = Saved(blessed);
             GameHost.Run(retreat, "wait 3", "call LocationNodeTarget#" + target + ".OnClick", "wait 25",
